@@ -1,0 +1,9 @@
+using Xamarin.Forms;
+
+namespace BottomSheet.Controls
+{
+    public class PanContainer : ContentView
+    {
+        public PanContainer() { }
+    }
+}

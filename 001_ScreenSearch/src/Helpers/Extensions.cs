@@ -1,0 +1,20 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace ScreenSearch.Helpers
+{
+    public static class Extensions
+    {
+        /// <summary>
+        /// Flattens a tree level by level: children, then their children, until a level is empty.
+        /// Each level is re-enumerated lazily, so the selector runs again on every pass.
+        /// </summary>
+        public static IEnumerable<T> SelectManyRecursive<T>(this IEnumerable<T> source, Func<T, IEnumerable<T>> selector)
+        {
+            var result = source.SelectMany(selector);
+            if (!result.Any()) return result;
+            return result.Concat(result.SelectManyRecursive(selector));
+        }
+    }
+}

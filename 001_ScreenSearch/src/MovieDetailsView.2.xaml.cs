@@ -1,0 +1,9 @@
+using Xamarin.Forms.Xaml;
+
+namespace ScreenSearch
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class MovieDetailsView
+    {
+    }
+}

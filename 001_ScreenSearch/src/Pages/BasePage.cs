@@ -1,0 +1,13 @@
+using FreshMvvm;
+using ScreenSearch.ViewModel;
+using Xamarin.Forms;
+
+namespace ScreenSearch.Pages
+{
+    /// <summary>
+    /// Adds nothing to FreshBaseContentPage; it only serves as a shared base.
+    /// </summary>
+    public class BasePage : FreshBaseContentPage
+    {
+    }
+}
