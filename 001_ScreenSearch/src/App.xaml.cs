@@ -1,5 +1,4 @@
 using FreshMvvm;
-using ScreenSearch.Helper;
 using ScreenSearch.Persistence;
 using ScreenSearch.Services;
 using ScreenSearch.ViewModels;

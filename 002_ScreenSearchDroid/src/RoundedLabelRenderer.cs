@@ -4,16 +4,14 @@ using Android.Views;
 using Android.Widget;
 using Android.OS;
 using Android.App;
-using Android.Views.InputMethods;
 using XFShapeView.Droid;
 using ScreenSearch.Models;
-using ScreenSearch.Public;
-using Android.Webkit;
 using Xamarin.Essentials;
 using Xamarin.Forms.Platform.Android;
-using Xamarin.Forms.Platform.Android.FastRenderers;
 using Xamarin.Forms;
 using Xamarin.Forms.PlatformConfiguration.AndroidSpecific;
+
+[assembly: ExportRenderer(typeof(ScreenSearch.RoundedLabel), typeof(ScreenSearch.Droid.RoundedLabelRenderer))]
 
 namespace ScreenSearch.Droid
 {

@@ -16,5 +16,27 @@ namespace ScreenSearch.Helpers
             if (!result.Any()) return result;
             return result.Concat(result.SelectManyRecursive(selector));
         }
+
+        /// <summary>
+        /// Whole years from born to at, or to today when at is null.
+        /// </summary>
+        public static int GetAge(this DateTime born, DateTime? at)
+        {
+            var end = at ?? DateTime.Today;
+            var age = end.Year - born.Year;
+            if (born.Date > end.AddYears(-age))
+            {
+                age--;
+            }
+            return age;
+        }
+
+        /// <summary>
+        /// Lower case, or null for null.
+        /// </summary>
+        public static string SafeToLower(this string text)
+        {
+            return text?.ToLower();
+        }
     }
 }

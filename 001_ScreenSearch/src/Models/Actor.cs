@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using Newtonsoft.Json;
+using ScreenSearch.Helpers;
 
 namespace ScreenSearch.Models
 {
@@ -146,5 +147,34 @@ namespace ScreenSearch.Models
         public List<ActorMovieCast> cast { get; set; }
         public List<ActorMovieCrew> crew { get; set; }
         public long id { get; set; }
+    }
+}
+
+namespace ScreenSearch.Models
+{
+    /// <summary>
+    /// Crew credit in a person's filmography: the cast entry's names with job and department in
+    /// place of character.
+    /// </summary>
+    public class ActorMovieCrew
+    {
+        public string credit_id { get; set; }
+        public string department { get; set; }
+        public string job { get; set; }
+        public string release_date { get; set; }
+        public int vote_count { get; set; }
+        public bool video { get; set; }
+        public bool adult { get; set; }
+        public double vote_average { get; set; }
+        public string title { get; set; }
+        public List<object> genre_ids { get; set; }
+        public string original_language { get; set; }
+        public string original_title { get; set; }
+        public double popularity { get; set; }
+        public long? id { get; set; }
+        public string backdrop_path { get; set; }
+        public string overview { get; set; }
+        public string poster_path { get; set; }
+        public string known_for_department { get; set; }
     }
 }

@@ -108,3 +108,46 @@ namespace ScreenSearch.Models
         public long id { get; set; }
     }
 }
+
+namespace ScreenSearch.Models
+{
+    /// <summary>
+    /// Crew credit in a person's TV credits: the cast entry's names with job and department in
+    /// place of character.
+    /// </summary>
+    public class ActorTVCrew
+    {
+        public string credit_id { get; set; }
+        public string department { get; set; }
+        public string job { get; set; }
+        public string original_name { get; set; }
+        public long? id { get; set; }
+        public List<int> genre_ids { get; set; }
+        public string name { get; set; }
+        public string poster_path { get; set; }
+        public int vote_count { get; set; }
+        public double vote_average { get; set; }
+        public double popularity { get; set; }
+        public int episode_count { get; set; }
+        public string original_language { get; set; }
+        public string first_air_date { get; set; }
+        public string backdrop_path { get; set; }
+        public string overview { get; set; }
+        public List<string> origin_country { get; set; }
+        public string known_for_department { get; set; }
+    }
+
+    /// <summary>
+    /// Crew entry of a series, as MovieCrew is for a film.
+    /// </summary>
+    public class TVCrew
+    {
+        public string credit_id { get; set; }
+        public string department { get; set; }
+        public int gender { get; set; }
+        public long id { get; set; }
+        public string job { get; set; }
+        public string name { get; set; }
+        public string profile_path { get; set; }
+    }
+}

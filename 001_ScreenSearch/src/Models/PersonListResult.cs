@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using ScreenSearch.Constants;
 using Newtonsoft.Json;
 using PropertyChanged;
 using Newtonsoft.Json.Linq;

@@ -36,3 +36,16 @@ namespace ScreenSearch.Models
         public List<Country> countries { get; set; }
     }
 }
+
+namespace ScreenSearch.Models
+{
+    /// <summary>
+    /// One country's release from append_to_response=releases; release_date stays a string.
+    /// </summary>
+    public class Country
+    {
+        public string iso_3166_1 { get; set; }
+        public string certification { get; set; }
+        public string release_date { get; set; }
+    }
+}

@@ -12,5 +12,13 @@ namespace ScreenSearch.Models
         public string TMDBUsername { get; set; }
         public string TMDBPassword { get; set; }
         public string TMDBLanguage { get; set; }
+
+        /// <summary>
+        /// A detached copy, so edits do not reach the original until it is saved.
+        /// </summary>
+        public Settings Copy()
+        {
+            return (Settings)MemberwiseClone();
+        }
     }
 }

@@ -2,7 +2,6 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Xamarin.Forms.PlatformConfiguration.iOSSpecific;
 using PanCardView.Processors;
-using ScreenSearch.Resx;
 
 namespace ScreenSearch.Pages
 {

@@ -1,5 +1,4 @@
 using FreshMvvm;
-using ScreenSearch.ViewModel;
 using Xamarin.Forms;
 
 namespace ScreenSearch.Pages

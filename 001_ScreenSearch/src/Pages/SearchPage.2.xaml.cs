@@ -7,6 +7,8 @@ namespace ScreenSearch.Pages
 {
     public partial class SearchPage : ContentPage
     {
+        private SearchPage page;
+
         /// <summary>
         /// Builds the page in code; grid children stack in insertion order, later ones drawn on
         /// top.

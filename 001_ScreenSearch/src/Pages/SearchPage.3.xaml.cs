@@ -1,6 +1,5 @@
 using FreshMvvm;
 
-using ScreenSearch.ViewModel;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
@@ -13,16 +12,28 @@ using ScreenSearch.Services;
 
 using FFImageLoading.Forms;
 using FFImageLoading.Transformations;
-using ScreenSearch.Localization;
 using XFShapeView;
 using System.Runtime.CompilerServices;
 using Xamarin.Forms.PancakeView;
 
 namespace ScreenSearch.Pages
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class SearchPage : ContentPage
     {
+        /// <summary>
+        /// The history-chip template: each chip is the view CreateHistoryItemTemplate builds.
+        /// </summary>
+        private sealed class SearchHistoryTemplate
+        {
+            internal SearchPage root;
+            internal object[] parentValues;
+
+            internal object LoadDataTemplate()
+            {
+                return root.CreateHistoryItemTemplate().CreateContent();
+            }
+        }
+
         // One history entry: the search text and a badge with its result count.
         private DataTemplate CreateHistoryItemTemplate()
         {

@@ -9,8 +9,14 @@ namespace ScreenSearch.Pages
 {
     public partial class SearchPage : ContentPage
     {
-        private sealed partial class at
+        /// <summary>
+        /// The search-result row template; SearchPage.2 sets root and the XAML-style parent chain.
+        /// </summary>
+        private sealed partial class SearchResultTemplate
         {
+            internal SearchPage root;
+            internal object[] parentValues;
+
             /// <summary>
             /// Builds one search-result row per call: a tappable frame holding the poster, the
             /// caption stack, the tablet-only overview and the score ring with the type icon. The

@@ -49,7 +49,8 @@ namespace ScreenSearch.Services
                 Prep();
             }
 
-            string uri = $"https://api.cognitive.microsofttranslator.com/translate?api-version=3.0&to=" + $"{targetLang}";
+            // TRANSLATOR_URL points the app at another server, such as the local stand-in.
+            string uri = (Environment.GetEnvironmentVariable("TRANSLATOR_URL") ?? "https://api.cognitive.microsofttranslator.com/") + $"translate?api-version=3.0&to={targetLang}";
             string json = JsonConvert.SerializeObject(new object[] { new { Text = input } });
 
             using (HttpRequestMessage request = new HttpRequestMessage(HttpMethod.Post, new Uri(uri)))

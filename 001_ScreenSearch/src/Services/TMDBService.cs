@@ -22,7 +22,8 @@ namespace ScreenSearch.Services
     public class TMDBService : ITMDBService
     {
 
-        private const string api_url = "https://api.themoviedb.org/3/";
+        // TMDB_API_URL points the app at another server, such as the local stand-in.
+        private static readonly string api_url = Environment.GetEnvironmentVariable("TMDB_API_URL") ?? "https://api.themoviedb.org/3/";
         private const string api_key = "YOUR_TMDB_API_KEY";
         private static HttpClient _client;
         private Uri _url;
@@ -157,7 +158,8 @@ namespace ScreenSearch.Services
             Config = await GetConfigAsync();
         }
 
-        Settings _settings;
+        // Starts with the defaults, so labels bound before GetSettings has run read English.
+        Settings _settings = new Settings { ID = 1, TMDBLanguage = "" };
         public async Task GetSettings()
         {
             // Defaults are assigned to the field before loading. This means UpdateSettings below
@@ -302,8 +304,8 @@ namespace ScreenSearch.Services
         }
 
         /// <summary>
-        /// Config and Settings are loaded without being awaited, so callers can see Config or
-        /// Settings as null for a short time after construction.
+        /// Config and Settings are loaded without being awaited, so callers can see Config as null
+        /// and Settings at its defaults for a short time after construction.
         /// </summary>
         public TMDBService(ISettingsStore settingsStore, ITranslationService translationService, ILabelTextStore labelTextStore)
         {
@@ -366,7 +368,7 @@ namespace ScreenSearch.Services
                             continue;
                         }
 
-                        if (response.StatusCode == HttpStatusCode.TooManyRequests && response.Headers.Contains("Retry-After"))
+                        if (response.StatusCode == (HttpStatusCode)429 && response.Headers.Contains("Retry-After"))
                         {
                             // Retry-After can be a delay or an absolute date. Delta is null in the
                             // date form, so a fixed 2 s wait is used instead.
@@ -516,7 +518,7 @@ namespace ScreenSearch.Services
         #region Get Config
         private async Task<Config> GetConfigAsync()
         {
-            _url = new Uri("https://api.themoviedb.org/3/configuration?api_key=" + api_key);
+            _url = new Uri(api_url + "configuration?api_key=" + api_key);
 
             return await TMDBGet<Config>();
         }
@@ -525,7 +527,7 @@ namespace ScreenSearch.Services
         #region Get Credits
         public async Task<Credit> GetCreditAsync(string CreditID)
         {
-            _url = new Uri("https://api.themoviedb.org/3/credit/" + CreditID + "?api_key=" + api_key);
+            _url = new Uri(api_url + "credit/" + CreditID + "?api_key=" + api_key);
 
             return await TMDBGet<Credit>();
         }
@@ -534,14 +536,14 @@ namespace ScreenSearch.Services
         #region Get Languages
         public async Task<List<Language>> GetLanguagesAsync()
         {
-            _url = new Uri("https://api.themoviedb.org/3/configuration/languages?api_key=" + api_key);
+            _url = new Uri(api_url + "configuration/languages?api_key=" + api_key);
 
             return await TMDBGet<List<Language>>();
         }
 
         public async Task<List<String>> GetPrimaryTranslationsAsync()
         {
-            _url = new Uri("https://api.themoviedb.org/3/configuration/primary_translations?api_key=" + api_key);
+            _url = new Uri(api_url + "configuration/primary_translations?api_key=" + api_key);
 
             return await TMDBGet<List<string>>();
         }

@@ -1,5 +1,5 @@
-using CustomBase.Models;
 using DarkIce.Toolkit.Core.Helpers;
+using ScreenSearch.Helpers;
 using ScreenSearch.Models;
 using System;
 using System.Collections.Generic;
@@ -888,7 +888,7 @@ namespace ScreenSearch.ViewModels
             {
                 // clickRegulator blocks repeated taps while a push is in flight. It is released
                 // again in ViewIsAppearing when this page returns.
-                if (clickRegulator.SetClicked())
+                if (clickRegulator.SetClicked("SelectMovieCommand"))
                 {
                     return;
                 }
@@ -924,7 +924,7 @@ namespace ScreenSearch.ViewModels
         {
             get => new Command<ActorTVCast>(async (atc) =>
             {
-                if (clickRegulator.SetClicked())
+                if (clickRegulator.SetClicked("SelectTVCommand"))
                 {
                     return;
                 }

@@ -7,9 +7,6 @@ using System.Linq;
 using ScreenSearch.Models;
 using Xamarin.Essentials;
 using System.Threading.Tasks;
-using ScreenSearch.Converter;
-using ScreenSearch.Views.MultiPage.MovieViews;
-using ScreenSearch.Views;
 using System.Reflection;
 
 namespace ScreenSearch.ViewModels

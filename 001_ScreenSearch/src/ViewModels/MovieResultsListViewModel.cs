@@ -1,8 +1,6 @@
 using FreshMvvm;
 using ScreenSearch.Models;
 using ScreenSearch.Services;
-using ScreenSearch.Views;
-using ScreenSearch.Views.MultiPage.MovieViews;
 using System;
 using System.Threading.Tasks;
 using Xamarin.Forms;

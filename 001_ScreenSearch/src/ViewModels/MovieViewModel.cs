@@ -4,7 +4,6 @@ using System.Linq;
 using System.Collections.ObjectModel;
 using System.Threading.Tasks;
 using Xamarin.Forms;
-using ScreenSearch.Views;
 using ScreenSearch.Models;
 using Acr.UserDialogs;
 using FFImageLoading.Svg.Forms;
@@ -516,7 +515,7 @@ namespace ScreenSearch.ViewModels
                         // Directors and actors are built on two background tasks at once; both add
                         // to Cast, so the order of the director and cast groups within Cast
                         // depends on which task finishes first.
-                        await Task.WhenAll<Task>(new List<Task> { Task.Run(() =>
+                        await Task.WhenAll(new List<Task> { Task.Run(() =>
                             {
                                 // Directors are crew members whose job matches "director"
                                 // case-insensitively; each is copied into a MovieCast with its job

@@ -89,6 +89,8 @@ namespace ScreenSearch.ViewModels
         /// </summary>
         public double SkullWidth => MaxWidth - 10;
 
+        public double SkullHeight => SkullWidth;
+
 
         private int totalResults;
         public int TotalResults

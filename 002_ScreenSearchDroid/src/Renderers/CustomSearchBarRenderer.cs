@@ -1,11 +1,12 @@
 using Android.Content;
 using Android.Graphics;
-using Android.Media;
 using Android.Views;
 using ScreenSearch.Droid;
 using ScreenSearch.Droid.Renderers;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
+
+[assembly: ExportRenderer(typeof(SearchBar), typeof(CustomSearchBarRenderer))]
 
 namespace ScreenSearch.Droid.Renderers
 {

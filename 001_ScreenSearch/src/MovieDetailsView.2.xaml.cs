@@ -1,9 +1,0 @@
-using Xamarin.Forms.Xaml;
-
-namespace ScreenSearch
-{
-    [XamlCompilation(XamlCompilationOptions.Compile)]
-    public partial class MovieDetailsView
-    {
-    }
-}

@@ -1,0 +1,50 @@
+using System;
+using System.IO;
+using System.Linq;
+using DeviceHost;
+using WebStandIn;
+using Xamarin.Forms;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace ScreenSearch.Tests
+{
+    /// <summary>
+    /// Starts the app as a user would: the web stand-in on a free loopback port, the app pointed
+    /// at it, and the device launching MainActivity with a fresh data folder.
+    /// </summary>
+    public static class TestApp
+    {
+        static readonly StandInServer Server = StandInServer.Start();
+
+        public static AndroidDevice Launch(string idiom = "Phone", string dataFolder = null)
+        {
+            Environment.SetEnvironmentVariable("TMDB_API_URL", Server.ApiUrl);
+            Environment.SetEnvironmentVariable("TRANSLATOR_URL", Server.TranslatorUrl);
+            Environment.SetEnvironmentVariable("DEVICE_IDIOM", idiom);
+            Environment.SetEnvironmentVariable("DEVICE_OFFLINE", null);
+            Environment.SetEnvironmentVariable("DEVICE_ALERT_ANSWER", null);
+            Environment.SetEnvironmentVariable("DEVICE_DATA", dataFolder ?? NewDataFolder());
+            var device = AndroidDevice.Start();
+            device.WaitFor(() => device.VisiblePage is Pages.SearchPage);
+            return device;
+        }
+
+        public static string NewDataFolder() => Path.Combine(Path.GetTempPath(), "screensearch-tests", Guid.NewGuid().ToString("N"));
+
+        /// <summary>
+        /// The view model of the page on the screen.
+        /// </summary>
+        public static T Model<T>(this AndroidDevice device) where T : class => device.Run(() => (T)device.VisiblePage.BindingContext);
+
+        /// <summary>
+        /// Taps the first thing on the screen whose description contains the text.
+        /// </summary>
+        public static void Tap(this AndroidDevice device, string text)
+        {
+            var target = device.Tappables().First(t => t.Text.Contains(text));
+            device.Run(target.Tap);
+        }
+    }
+}
