@@ -273,6 +273,8 @@ namespace ScreenSearch.ViewModels
         protected async override void ViewIsAppearing(object sender, EventArgs e) 
         {
             base.ViewIsAppearing(sender, e);
+            // MasterDetail exists only once startUp has finished; the splash page appears before.
+            await App.startUp;
             ((FlyoutPage)App.MasterDetail).IsGestureEnabled = false;
             // The async void override returns to the caller at this await, so the colour changes
             // below land about half a second after the page appears.
