@@ -259,7 +259,7 @@ namespace DeviceHost
             var page = VisiblePage;
             var found = new List<(string, Action)>();
             found.AddRange(page.ToolbarItems.Select(t => ($"toolbar {t.Text ?? t.IconImageSource?.ToString()}", (Action)(() => t.Command?.Execute(t.CommandParameter)))));
-            foreach (var view in Views(page).OfType<View>())
+            foreach (var view in Views(page).OfType<View>().Where(v => !v.InputTransparent))
             {
                 var touch = TouchEffect.GetCommand(view);
                 if (touch != null && TouchEffect.GetIsAvailable(view))

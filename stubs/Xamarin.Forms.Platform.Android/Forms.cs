@@ -41,6 +41,8 @@ namespace Xamarin.Forms
             var density = activity.Resources.DisplayMetrics.Density;
             var tablet = Environment.GetEnvironmentVariable("DEVICE_IDIOM") == "Tablet";
             Device.PlatformServices = new AndroidPlatformServices(SynchronizationContext.Current ?? throw new InvalidOperationException("Forms.Init runs on the main thread"));
+            // Animations tick on this main thread from now on.
+            Ticker.SetDefault(null);
             Device.SetIdiom(tablet ? TargetIdiom.Tablet : TargetIdiom.Phone);
             Device.Info = new AndroidDeviceInfo(tablet ? new Size(1600, 2560) : new Size(1080, 2340), density);
             DependencyService.Register<ISystemResourcesProvider, SystemResourcesProvider>();

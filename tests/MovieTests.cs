@@ -1,0 +1,92 @@
+using System.Linq;
+using BottomSheet.Controls;
+using DeviceHost;
+using ScreenSearch.Pages;
+using ScreenSearch.ViewModels;
+using Xamarin.Forms;
+using Xunit;
+
+namespace ScreenSearch.Tests
+{
+    public class MovieTests
+    {
+        static MovieTabbedViewModel OpenFilm(DeviceHost.AndroidDevice device, string query, string title)
+        {
+            var search = device.Model<SearchViewModel>();
+            device.Type(query);
+            device.PressSearch();
+            device.WaitFor(() => search.SearchResults.Any(r => r.MainText == title));
+            device.Tap(title);
+            device.WaitFor(() => device.VisiblePage is MovieTabbedPage);
+            var film = device.Model<MovieTabbedViewModel>();
+            device.WaitFor(() => film.MovieLoaded);
+            return film;
+        }
+
+        [Fact]
+        public void FilmPageGoesThroughItsTabs()
+        {
+            using var device = TestApp.Launch();
+            var film = OpenFilm(device, "dark knight", "The Dark Knight");
+            Assert.Contains("Batman faces a criminal mastermind who wants chaos in Gotham.", device.Texts());
+
+            var sheet = device.Run(() => device.VisiblePage.FindByName<BottomSheetControl>("Sheet"));
+            device.Tap("PancakeView");
+            device.WaitFor(() => sheet.IsVisible);
+            Assert.Contains("Apple TV", device.Texts());
+
+            device.Swipe(1);
+            device.WaitFor(() => film.CreditsLoaded);
+            var texts = device.Texts().ToList();
+            Assert.True(texts.IndexOf("Christopher Nolan") < texts.IndexOf("Christian Bale"));
+            Assert.Contains("Director", texts);
+
+            device.Tap("Heath Ledger");
+            device.WaitFor(() => device.VisiblePage is ActorCarouselPage);
+            device.Back();
+            device.WaitFor(() => device.VisiblePage is MovieTabbedPage);
+
+            device.Swipe(2);
+            Assert.Contains("7/18/2008 cert: PG-13", device.Texts());
+            Assert.Contains("2h 32m", device.Texts());
+
+            device.Swipe(3);
+            device.WaitFor(() => film.Reviews.Count == 20);
+            Assert.Equal(23, film.ReviewsTotalResults);
+            device.Scroll();
+            device.WaitFor(() => film.Reviews.Count == 23);
+            device.Tap("gothamfan");
+            device.WaitFor(() => film.Reviews[0].Expanded);
+            device.Tap("gothamfan");
+            device.WaitFor(() => !film.Reviews[0].Expanded);
+
+            device.Swipe(4);
+            device.WaitFor(() => film.Similar.Count == 20);
+            device.Scroll();
+            device.WaitFor(() => film.Similar.Count == film.TotalResults);
+            Assert.True(film.TotalResults > 20);
+            device.Tap("Forrest Gump");
+            device.WaitFor(() => device.VisiblePage is MovieTabbedPage page && ((MovieTabbedViewModel)page.BindingContext).MovieListResult.title == "Forrest Gump");
+
+            device.Tap("toolbar");
+            device.WaitFor(() => device.VisiblePage is SearchPage);
+        }
+
+        [Fact]
+        public void FilmWithoutCreditsReviewsOrSimilarShowsNoData()
+        {
+            using var device = TestApp.Launch();
+            var film = OpenFilm(device, "harbour", "Harbour Lights");
+
+            device.Swipe(1);
+            device.WaitFor(() => film.CreditsLoaded);
+            Assert.False(film.HasCredits);
+            device.Swipe(3);
+            device.WaitFor(() => film.ReviewsHasWarning);
+            device.Swipe(4);
+            device.WaitFor(() => film.HasWarning);
+            Assert.Equal("No results found", film.WarningText);
+            Assert.False(film.ShowJW);
+        }
+    }
+}
