@@ -205,13 +205,17 @@ namespace DeviceHost
             }
             yield return root;
             var children = ((IElementController)root).LogicalChildren.AsEnumerable();
+            if (root is Page page && NavigationPage.GetTitleView(page) is View titleView)
+            {
+                children = children.Prepend(titleView);
+            }
             if (root is PanCardView.CubeView cube)
             {
                 children = children.Concat(cube.Children);
             }
             if (root is ListView list)
             {
-                children = children.Concat(Rows(list));
+                children = children.Concat(Rows(list, true));
             }
             if (root is CollectionView collection && collection.ItemsSource != null)
             {
@@ -227,16 +231,21 @@ namespace DeviceHost
         }
 
         /// <summary>
-        /// A list's rows as the list would build them, grouped lists row by row.
+        /// A list's rows as the list would build them; a grouped list's with or without the
+        /// group headers.
         /// </summary>
-        public static IEnumerable<Cell> Rows(ListView list)
+        public static IEnumerable<Cell> Rows(ListView list, bool withHeaders = false)
         {
             var items = list.ItemsSource?.Cast<object>() ?? Enumerable.Empty<object>();
-            if (list.IsGroupingEnabled)
+            if (!list.IsGroupingEnabled)
             {
-                items = items.SelectMany(group => ((System.Collections.IEnumerable)group).Cast<object>());
+                return items.Select(item => (Cell)Build(list.ItemTemplate, item, list)).ToList();
             }
-            return items.Select(item => (Cell)Build(list.ItemTemplate, item, list)).ToList();
+            return items.SelectMany(group =>
+            {
+                var rows = ((System.Collections.IEnumerable)group).Cast<object>().Select(item => (Cell)Build(list.ItemTemplate, item, list));
+                return withHeaders && list.GroupHeaderTemplate != null ? rows.Prepend((Cell)Build(list.GroupHeaderTemplate, group, list)) : rows;
+            }).ToList();
         }
 
         static Element Build(DataTemplate template, object item, Element parent)

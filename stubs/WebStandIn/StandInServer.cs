@@ -91,6 +91,11 @@ namespace WebStandIn
                 status = 404;
                 body = new JsonObject { ["status_code"] = 34, ["status_message"] = "The resource you requested could not be found." };
             }
+            catch (Exception e)
+            {
+                status = 500;
+                body = new JsonObject { ["status_code"] = 11, ["status_message"] = e.Message };
+            }
             var bytes = Encoding.UTF8.GetBytes(body.ToJsonString());
             context.Response.StatusCode = status;
             context.Response.ContentType = "application/json";
@@ -111,14 +116,14 @@ namespace WebStandIn
             switch (path)
             {
                 case ["configuration"]:
-                    var configuration = data["configuration"].DeepClone();
+                    var configuration = data["configuration"]?.DeepClone();
                     configuration["images"]["base_url"] = baseUrl + "images";
                     configuration["images"]["secure_base_url"] = baseUrl + "images";
                     return configuration;
                 case ["configuration", "languages"]:
-                    return data["languages"].DeepClone();
+                    return data["languages"]?.DeepClone();
                 case ["configuration", "primary_translations"]:
-                    return data["primary_translations"].DeepClone();
+                    return data["primary_translations"]?.DeepClone();
                 case ["search", "multi"]:
                     var text = (query["query"] ?? "").ToLowerInvariant();
                     var found = Movies.Where(m => Contains(m["title"], text)).Select(m => MovieListItem(m, language, true))
@@ -142,11 +147,11 @@ namespace WebStandIn
                     var film = Find(Movies, id);
                     return new JsonObject
                     {
-                        ["id"] = film["id"].DeepClone(),
+                        ["id"] = film["id"]?.DeepClone(),
                         ["results"] = new JsonArray(film["releases"].AsObject().Select(r => (JsonNode)new JsonObject
                         {
                             ["iso_3166_1"] = r.Key,
-                            ["release_dates"] = new JsonArray(new JsonObject { ["certification"] = r.Value["certification"].DeepClone(), ["iso_639_1"] = "", ["release_date"] = (string)r.Value["date"] + "T00:00:00.000Z", ["type"] = 3, ["note"] = "" }),
+                            ["release_dates"] = new JsonArray(new JsonObject { ["certification"] = r.Value["certification"]?.DeepClone(), ["iso_639_1"] = "", ["release_date"] = (string)r.Value["date"] + "T00:00:00.000Z", ["type"] = 3, ["note"] = "" }),
                         }).ToArray()),
                     };
                 case ["movie", var id, "similar"]:
@@ -223,18 +228,18 @@ namespace WebStandIn
         {
             var item = new JsonObject
             {
-                ["id"] = m["id"].DeepClone(),
-                ["title"] = m["title"].DeepClone(),
-                ["original_title"] = m["title"].DeepClone(),
+                ["id"] = m["id"]?.DeepClone(),
+                ["title"] = m["title"]?.DeepClone(),
+                ["original_title"] = m["title"]?.DeepClone(),
                 ["original_language"] = "en",
                 ["overview"] = Text(m["overview"], language),
-                ["release_date"] = m["release_date"].DeepClone(),
-                ["poster_path"] = m["poster_path"].DeepClone(),
+                ["release_date"] = m["release_date"]?.DeepClone(),
+                ["poster_path"] = m["poster_path"]?.DeepClone(),
                 ["backdrop_path"] = null,
-                ["genre_ids"] = m["genres"].DeepClone(),
-                ["vote_average"] = m["vote_average"].DeepClone(),
+                ["genre_ids"] = m["genres"]?.DeepClone(),
+                ["vote_average"] = m["vote_average"]?.DeepClone(),
                 ["vote_count"] = 1000,
-                ["popularity"] = m["popularity"].DeepClone(),
+                ["popularity"] = m["popularity"]?.DeepClone(),
                 ["adult"] = false,
                 ["video"] = false,
             };
@@ -249,19 +254,19 @@ namespace WebStandIn
         {
             var item = new JsonObject
             {
-                ["id"] = t["id"].DeepClone(),
-                ["name"] = t["name"].DeepClone(),
-                ["original_name"] = t["name"].DeepClone(),
+                ["id"] = t["id"]?.DeepClone(),
+                ["name"] = t["name"]?.DeepClone(),
+                ["original_name"] = t["name"]?.DeepClone(),
                 ["original_language"] = "en",
                 ["overview"] = Text(t["overview"], language),
-                ["first_air_date"] = t["first_air_date"].DeepClone(),
-                ["poster_path"] = t["poster_path"].DeepClone(),
+                ["first_air_date"] = t["first_air_date"]?.DeepClone(),
+                ["poster_path"] = t["poster_path"]?.DeepClone(),
                 ["backdrop_path"] = null,
-                ["genre_ids"] = t["genres"].DeepClone(),
+                ["genre_ids"] = t["genres"]?.DeepClone(),
                 ["origin_country"] = new JsonArray("US"),
-                ["vote_average"] = t["vote_average"].DeepClone(),
+                ["vote_average"] = t["vote_average"]?.DeepClone(),
                 ["vote_count"] = 1000,
-                ["popularity"] = t["popularity"].DeepClone(),
+                ["popularity"] = t["popularity"]?.DeepClone(),
             };
             if (withMediaType)
             {
@@ -276,11 +281,11 @@ namespace WebStandIn
                 .Concat(Shows.Where(t => Credited(t, x)).Select(t => TVListItem(t, "en", true)));
             return new JsonObject
             {
-                ["id"] = x["id"].DeepClone(),
-                ["name"] = x["name"].DeepClone(),
+                ["id"] = x["id"]?.DeepClone(),
+                ["name"] = x["name"]?.DeepClone(),
                 ["media_type"] = "person",
-                ["known_for_department"] = x["known_for_department"].DeepClone(),
-                ["profile_path"] = x["profile_path"].DeepClone(),
+                ["known_for_department"] = x["known_for_department"]?.DeepClone(),
+                ["profile_path"] = x["profile_path"]?.DeepClone(),
                 ["popularity"] = 10,
                 ["adult"] = false,
                 ["known_for"] = new JsonArray(knownFor.Take(3).ToArray()),
@@ -293,7 +298,7 @@ namespace WebStandIn
             return work["cast"].AsArray().Concat(work["crew"].AsArray()).Any(c => (int)c[0] == id);
         }
 
-        JsonNode Genres(JsonNode item) => new JsonArray(item["genres"].AsArray().Select(g => (JsonNode)new JsonObject { ["id"] = g.DeepClone(), ["name"] = data["genres"][g.ToString()].DeepClone() }).ToArray());
+        JsonNode Genres(JsonNode item) => new JsonArray(item["genres"].AsArray().Select(g => (JsonNode)new JsonObject { ["id"] = g.DeepClone(), ["name"] = data["genres"][g.ToString()]?.DeepClone() }).ToArray());
 
         /// <summary>
         /// The watch/providers block: per region, each kind's providers in the data's order.
@@ -310,7 +315,7 @@ namespace WebStandIn
                     {
                         ["display_priority"] = i,
                         ["logo_path"] = $"/provider{data["providers"][(string)name]}.jpg",
-                        ["provider_id"] = data["providers"][(string)name].DeepClone(),
+                        ["provider_id"] = data["providers"][(string)name]?.DeepClone(),
                         ["provider_name"] = name.DeepClone(),
                     }).ToArray());
                 }
@@ -323,21 +328,21 @@ namespace WebStandIn
         {
             var details = new JsonObject
             {
-                ["id"] = m["id"].DeepClone(),
-                ["title"] = m["title"].DeepClone(),
-                ["original_title"] = m["title"].DeepClone(),
+                ["id"] = m["id"]?.DeepClone(),
+                ["title"] = m["title"]?.DeepClone(),
+                ["original_title"] = m["title"]?.DeepClone(),
                 ["original_language"] = "en",
                 ["overview"] = Text(m["overview"], language),
-                ["tagline"] = m["tagline"].DeepClone(),
-                ["release_date"] = m["release_date"].DeepClone(),
-                ["runtime"] = m["runtime"].DeepClone(),
-                ["status"] = m["status"].DeepClone(),
-                ["poster_path"] = m["poster_path"].DeepClone(),
+                ["tagline"] = m["tagline"]?.DeepClone(),
+                ["release_date"] = m["release_date"]?.DeepClone(),
+                ["runtime"] = m["runtime"]?.DeepClone(),
+                ["status"] = m["status"]?.DeepClone(),
+                ["poster_path"] = m["poster_path"]?.DeepClone(),
                 ["genres"] = Genres(m),
-                ["vote_average"] = m["vote_average"].DeepClone(),
+                ["vote_average"] = m["vote_average"]?.DeepClone(),
                 ["vote_count"] = 1000,
-                ["popularity"] = m["popularity"].DeepClone(),
-                ["spoken_languages"] = new JsonArray(m["spoken_languages"].AsArray().Select(l => (JsonNode)new JsonObject { ["iso_639_1"] = l.DeepClone(), ["name"] = data["languages"].AsArray().First(x => (string)x["iso_639_1"] == (string)l)["english_name"].DeepClone() }).ToArray()),
+                ["popularity"] = m["popularity"]?.DeepClone(),
+                ["spoken_languages"] = new JsonArray(m["spoken_languages"].AsArray().Select(l => (JsonNode)new JsonObject { ["iso_639_1"] = l.DeepClone(), ["name"] = data["languages"].AsArray().First(x => (string)x["iso_639_1"] == (string)l)["english_name"]?.DeepClone() }).ToArray()),
                 ["production_companies"] = new JsonArray(m["production_companies"].AsArray().Select((c, i) => (JsonNode)new JsonObject { ["id"] = i + 1, ["name"] = c.DeepClone() }).ToArray()),
                 ["production_countries"] = new JsonArray(m["production_countries"].AsArray().Select(c => (JsonNode)new JsonObject { ["iso_3166_1"] = c.DeepClone(), ["name"] = new System.Globalization.RegionInfo((string)c).EnglishName }).ToArray()),
             };
@@ -345,7 +350,7 @@ namespace WebStandIn
             {
                 details["releases"] = new JsonObject
                 {
-                    ["countries"] = new JsonArray(m["releases"].AsObject().Select(r => (JsonNode)new JsonObject { ["iso_3166_1"] = r.Key, ["certification"] = r.Value["certification"].DeepClone(), ["release_date"] = r.Value["date"].DeepClone() }).ToArray()),
+                    ["countries"] = new JsonArray(m["releases"].AsObject().Select(r => (JsonNode)new JsonObject { ["iso_3166_1"] = r.Key, ["certification"] = r.Value["certification"]?.DeepClone(), ["release_date"] = r.Value["date"]?.DeepClone() }).ToArray()),
                 };
             }
             if (append.Contains("watch/providers"))
@@ -359,23 +364,23 @@ namespace WebStandIn
         {
             var details = new JsonObject
             {
-                ["id"] = t["id"].DeepClone(),
-                ["name"] = t["name"].DeepClone(),
-                ["original_name"] = t["name"].DeepClone(),
+                ["id"] = t["id"]?.DeepClone(),
+                ["name"] = t["name"]?.DeepClone(),
+                ["original_name"] = t["name"]?.DeepClone(),
                 ["overview"] = Text(t["overview"], language),
-                ["status"] = t["status"].DeepClone(),
-                ["first_air_date"] = t["first_air_date"].DeepClone(),
-                ["poster_path"] = t["poster_path"].DeepClone(),
-                ["vote_average"] = t["vote_average"].DeepClone(),
+                ["status"] = t["status"]?.DeepClone(),
+                ["first_air_date"] = t["first_air_date"]?.DeepClone(),
+                ["poster_path"] = t["poster_path"]?.DeepClone(),
+                ["vote_average"] = t["vote_average"]?.DeepClone(),
                 ["genres"] = Genres(t),
-                ["created_by"] = new JsonArray(t["created_by"].AsArray().Select(id => (JsonNode)new JsonObject { ["id"] = id.DeepClone(), ["name"] = Find(People, id.ToString())["name"].DeepClone(), ["profile_path"] = Find(People, id.ToString())["profile_path"].DeepClone() }).ToArray()),
+                ["created_by"] = new JsonArray(t["created_by"].AsArray().Select(id => (JsonNode)new JsonObject { ["id"] = id.DeepClone(), ["name"] = Find(People, id.ToString())["name"]?.DeepClone(), ["profile_path"] = Find(People, id.ToString())["profile_path"]?.DeepClone() }).ToArray()),
                 ["networks"] = new JsonArray(t["networks"].AsArray().Select((n, i) => (JsonNode)new JsonObject { ["id"] = i + 1, ["name"] = n.DeepClone() }).ToArray()),
                 ["seasons"] = new JsonArray(t["seasons"].AsArray().Select(s => (JsonNode)new JsonObject
                 {
                     ["id"] = (int)t["id"] * 100 + (int)s[0],
-                    ["season_number"] = s[0].DeepClone(),
-                    ["episode_count"] = s[1].DeepClone(),
-                    ["air_date"] = s[2].DeepClone(),
+                    ["season_number"] = s[0]?.DeepClone(),
+                    ["episode_count"] = s[1]?.DeepClone(),
+                    ["air_date"] = s[2]?.DeepClone(),
                     ["poster_path"] = $"/season{t["id"]}-{s[0]}.jpg",
                 }).ToArray()),
             };
@@ -393,21 +398,21 @@ namespace WebStandIn
         {
             return new JsonObject
             {
-                ["id"] = work["id"].DeepClone(),
+                ["id"] = work["id"]?.DeepClone(),
                 ["cast"] = new JsonArray(work["cast"].AsArray().Select((c, i) =>
                 {
                     var person = Find(People, c[0].ToString());
                     return (JsonNode)new JsonObject
                     {
                         ["cast_id"] = i + 1,
-                        ["character"] = c[1].DeepClone(),
+                        ["character"] = c[1]?.DeepClone(),
                         ["credit_id"] = $"{kind}{work["id"]}-c{i}",
                         ["gender"] = 0,
-                        ["id"] = person["id"].DeepClone(),
-                        ["name"] = person["name"].DeepClone(),
+                        ["id"] = person["id"]?.DeepClone(),
+                        ["name"] = person["name"]?.DeepClone(),
                         ["order"] = i,
-                        ["profile_path"] = person["profile_path"].DeepClone(),
-                        ["known_for_department"] = person["known_for_department"].DeepClone(),
+                        ["profile_path"] = person["profile_path"]?.DeepClone(),
+                        ["known_for_department"] = person["known_for_department"]?.DeepClone(),
                     };
                 }).ToArray()),
                 ["crew"] = new JsonArray(work["crew"].AsArray().Select((c, i) =>
@@ -416,12 +421,12 @@ namespace WebStandIn
                     return (JsonNode)new JsonObject
                     {
                         ["credit_id"] = $"{kind}{work["id"]}-j{i}",
-                        ["department"] = c[2].DeepClone(),
+                        ["department"] = c[2]?.DeepClone(),
                         ["gender"] = 0,
-                        ["id"] = person["id"].DeepClone(),
-                        ["job"] = c[1].DeepClone(),
-                        ["name"] = person["name"].DeepClone(),
-                        ["profile_path"] = person["profile_path"].DeepClone(),
+                        ["id"] = person["id"]?.DeepClone(),
+                        ["job"] = c[1]?.DeepClone(),
+                        ["name"] = person["name"]?.DeepClone(),
+                        ["profile_path"] = person["profile_path"]?.DeepClone(),
                     };
                 }).ToArray()),
             };
@@ -439,11 +444,11 @@ namespace WebStandIn
             {
                 ["id"] = creditId,
                 ["credit_type"] = parts[1][0] == 'c' ? "cast" : "crew",
-                ["department"] = parts[1][0] == 'c' ? "Acting" : entry[2].DeepClone(),
-                ["job"] = parts[1][0] == 'c' ? "Actor" : entry[1].DeepClone(),
+                ["department"] = parts[1][0] == 'c' ? "Acting" : entry[2]?.DeepClone(),
+                ["job"] = parts[1][0] == 'c' ? "Actor" : entry[1]?.DeepClone(),
                 ["media_type"] = kind == "m" ? "movie" : "tv",
-                ["media"] = new JsonObject { ["id"] = work["id"].DeepClone(), ["name"] = (work["title"] ?? work["name"]).DeepClone(), ["character"] = parts[1][0] == 'c' ? entry[1].DeepClone() : null },
-                ["person"] = new JsonObject { ["id"] = person["id"].DeepClone(), ["name"] = person["name"].DeepClone() },
+                ["media"] = new JsonObject { ["id"] = work["id"]?.DeepClone(), ["name"] = (work["title"] ?? work["name"]).DeepClone(), ["character"] = parts[1][0] == 'c' ? entry[1]?.DeepClone() : null },
+                ["person"] = new JsonObject { ["id"] = person["id"]?.DeepClone(), ["name"] = person["name"]?.DeepClone() },
             };
         }
 
@@ -452,9 +457,9 @@ namespace WebStandIn
             var reviews = work["reviews"].AsArray().Select((r, i) => (JsonNode)new JsonObject
             {
                 ["id"] = $"r{work["id"]}-{i}",
-                ["author"] = r["author"].DeepClone(),
-                ["author_details"] = new JsonObject { ["name"] = "", ["username"] = r["author"].DeepClone(), ["avatar_path"] = null, ["rating"] = null },
-                ["content"] = r["content"].DeepClone(),
+                ["author"] = r["author"]?.DeepClone(),
+                ["author_details"] = new JsonObject { ["name"] = "", ["username"] = r["author"]?.DeepClone(), ["avatar_path"] = null, ["rating"] = null },
+                ["content"] = r["content"]?.DeepClone(),
                 ["created_at"] = (string)r["created_at"] + "T12:00:00.000Z",
                 ["updated_at"] = (string)r["created_at"] + "T12:00:00.000Z",
                 ["url"] = $"reviews/r{work["id"]}-{i}",
@@ -466,14 +471,14 @@ namespace WebStandIn
         {
             return new JsonObject
             {
-                ["id"] = x["id"].DeepClone(),
-                ["name"] = x["name"].DeepClone(),
-                ["known_for_department"] = x["known_for_department"].DeepClone(),
-                ["birthday"] = x["birthday"].DeepClone(),
-                ["deathday"] = x["deathday"].DeepClone(),
-                ["place_of_birth"] = x["place_of_birth"].DeepClone(),
+                ["id"] = x["id"]?.DeepClone(),
+                ["name"] = x["name"]?.DeepClone(),
+                ["known_for_department"] = x["known_for_department"]?.DeepClone(),
+                ["birthday"] = x["birthday"]?.DeepClone(),
+                ["deathday"] = x["deathday"]?.DeepClone(),
+                ["place_of_birth"] = x["place_of_birth"]?.DeepClone(),
                 ["biography"] = Text(x["biography"], language),
-                ["profile_path"] = x["profile_path"].DeepClone(),
+                ["profile_path"] = x["profile_path"]?.DeepClone(),
                 ["also_known_as"] = new JsonArray(),
                 ["gender"] = 0,
                 ["popularity"] = 10,
@@ -496,20 +501,20 @@ namespace WebStandIn
                 foreach (var (entry, i) in work["cast"].AsArray().Select((e, i) => (e, i)).Where(e => (int)e.e[0] == id))
                 {
                     var item = listItem(work).AsObject();
-                    item["character"] = entry[1].DeepClone();
+                    item["character"] = entry[1]?.DeepClone();
                     item["credit_id"] = $"{kind}{work["id"]}-c{i}";
                     cast.Add(item);
                 }
                 foreach (var (entry, i) in work["crew"].AsArray().Select((e, i) => (e, i)).Where(e => (int)e.e[0] == id))
                 {
                     var item = listItem(work).AsObject();
-                    item["job"] = entry[1].DeepClone();
-                    item["department"] = entry[2].DeepClone();
+                    item["job"] = entry[1]?.DeepClone();
+                    item["department"] = entry[2]?.DeepClone();
                     item["credit_id"] = $"{kind}{work["id"]}-j{i}";
                     crew.Add(item);
                 }
             }
-            return new JsonObject { ["id"] = x["id"].DeepClone(), ["cast"] = cast, ["crew"] = crew };
+            return new JsonObject { ["id"] = x["id"]?.DeepClone(), ["cast"] = cast, ["crew"] = crew };
         }
 
         #endregion
