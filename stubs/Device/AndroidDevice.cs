@@ -179,7 +179,8 @@ namespace DeviceHost
         #region What the user sees
 
         /// <summary>
-        /// The page on the screen: the top modal page, else the page the main page shows.
+        /// The page on the screen: the top modal page, else the open menu, else the page the main
+        /// page shows.
         /// </summary>
         public Page VisiblePage => Run(() =>
         {
@@ -189,7 +190,7 @@ namespace DeviceHost
 
         static Page Shown(Page page) => page switch
         {
-            FlyoutPage flyout => Shown(flyout.Detail),
+            FlyoutPage flyout => flyout.IsPresented ? flyout.Flyout : Shown(flyout.Detail),
             NavigationPage navigation => Shown(navigation.CurrentPage),
             _ => page,
         };
