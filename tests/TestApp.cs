@@ -18,8 +18,21 @@ namespace ScreenSearch.Tests
     {
         static readonly StandInServer Server = StandInServer.Start();
 
+        static readonly StringWriter Written = new StringWriter();
+
+        static TestApp()
+        {
+            Console.SetOut(TextWriter.Synchronized(Written));
+        }
+
+        /// <summary>
+        /// What the device has written since the last launch: pages, alerts, toasts, addresses.
+        /// </summary>
+        public static string Output => Written.ToString();
+
         public static AndroidDevice Launch(string idiom = "Phone", string dataFolder = null)
         {
+            Written.GetStringBuilder().Clear();
             Environment.SetEnvironmentVariable("TMDB_API_URL", Server.ApiUrl);
             Environment.SetEnvironmentVariable("TRANSLATOR_URL", Server.TranslatorUrl);
             Environment.SetEnvironmentVariable("DEVICE_IDIOM", idiom);

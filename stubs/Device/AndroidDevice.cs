@@ -85,6 +85,7 @@ namespace DeviceHost
     {
         readonly MainThreadLoop mainThread = new MainThreadLoop();
         Thread thread;
+        object activity;
 
         AndroidDevice()
         {
@@ -145,7 +146,7 @@ namespace DeviceHost
         {
             var activityType = AppDomain.CurrentDomain.Load("ScreenSearchDroid").GetTypes()
                 .Single(t => t.GetCustomAttribute<Android.App.ActivityAttribute>()?.MainLauncher == true);
-            var activity = Activator.CreateInstance(activityType);
+            activity = Activator.CreateInstance(activityType);
             activityType.GetMethod("OnCreate", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(activity, new object[] { null });
         }
 
@@ -217,6 +218,10 @@ namespace DeviceHost
             if (root is ListView list)
             {
                 children = children.Concat(Rows(list, true));
+            }
+            if (root is TableView table)
+            {
+                children = children.Concat(table.Root.SelectMany(section => section));
             }
             if (root is CollectionView collection && collection.ItemsSource != null)
             {
@@ -306,7 +311,7 @@ namespace DeviceHost
             Label label => label.Text ?? label.FormattedText?.ToString(),
             SearchBar bar => $"[{bar.Text ?? bar.Placeholder}]",
             Button button => $"<{button.Text}>",
-            Picker picker => $"({picker.SelectedItem?.ToString()})",
+            Picker picker => $"({(picker.SelectedIndex >= 0 ? picker.Items[picker.SelectedIndex] : picker.Title)})",
             _ => null,
         }).Where(t => !string.IsNullOrWhiteSpace(t)).ToList());
 
@@ -362,6 +367,15 @@ namespace DeviceHost
             }
         });
 
+        /// <summary>
+        /// Chooses an entry, by its text, in the page's picker that offers it.
+        /// </summary>
+        public void Pick(string text) => Run(() =>
+        {
+            var picker = Views(VisiblePage).OfType<Picker>().First(p => p.Items.Contains(text));
+            picker.SelectedIndex = picker.Items.IndexOf(text);
+        });
+
         public void ToggleMenu() => Run(() => ((FlyoutPage)Application.Current.MainPage).IsPresented = !((FlyoutPage)Application.Current.MainPage).IsPresented);
 
         public void Back() => Run(() => Application.Current.MainPage.SendBackButtonPressed());
@@ -369,8 +383,8 @@ namespace DeviceHost
         public void Rotate() => Run(() => Xamarin.Essentials.DeviceDisplay.OnMainDisplayInfoChanged(new Xamarin.Essentials.DisplayInfo(2340, 1080, 3, Xamarin.Essentials.DisplayOrientation.Landscape)));
 
         /// <summary>
-        /// One input line: show, taps, tap N, type TEXT, search, scroll, swipe N, menu, back,
-        /// rotate or wait MS.
+        /// One input line: show, taps, tap N, type TEXT, search, scroll, swipe N, pick TEXT, menu,
+        /// back, rotate or wait MS.
         /// </summary>
         void Command(string line)
         {
@@ -400,6 +414,9 @@ namespace DeviceHost
                 case "swipe":
                     Swipe(int.Parse(argument));
                     break;
+                case "pick":
+                    Pick(argument);
+                    break;
                 case "menu":
                     ToggleMenu();
                     break;
@@ -415,7 +432,7 @@ namespace DeviceHost
                 case "":
                     break;
                 default:
-                    Console.WriteLine("[device] commands: show, taps, tap N, type TEXT, search, scroll, swipe N, menu, back, rotate, wait MS, quit");
+                    Console.WriteLine("[device] commands: show, taps, tap N, type TEXT, search, scroll, swipe N, pick TEXT, menu, back, rotate, wait MS, quit");
                     break;
             }
         }

@@ -77,6 +77,7 @@ namespace Xamarin.Forms
         class AndroidPlatformServices : IPlatformServices
         {
             readonly SynchronizationContext mainThread;
+            readonly List<Timer> timers = new List<Timer>();
             readonly int mainThreadId = Thread.CurrentThread.ManagedThreadId;
 
             public AndroidPlatformServices(SynchronizationContext mainThread)
@@ -138,9 +139,19 @@ namespace Xamarin.Forms
                 {
                     if (!callback())
                     {
+                        lock (timers)
+                        {
+                            timers.Remove(timer);
+                        }
                         timer.Dispose();
                     }
-                }), null, interval, interval);
+                }), null, Timeout.Infinite, Timeout.Infinite);
+                // A running timer is kept, or the collector would stop it.
+                lock (timers)
+                {
+                    timers.Add(timer);
+                }
+                timer.Change(interval, interval);
             }
 
             public void QuitApplication() => Console.WriteLine("[quit]");
@@ -213,12 +224,13 @@ namespace Xamarin.Forms.Platform.Android
             {
                 var accept = alert.Accept != null && Environment.GetEnvironmentVariable("DEVICE_ALERT_ANSWER") != "cancel";
                 Console.WriteLine($"[alert] {alert.Title}: {alert.Message} -> {(accept ? alert.Accept : alert.Cancel)}");
-                alert.SetResult(accept);
+                // The user answers after the alert has shown.
+                Device.BeginInvokeOnMainThread(() => alert.SetResult(accept));
             });
             MessagingCenter.Subscribe<Page, ActionSheetArguments>(this, Page.ActionSheetSignalName, (page, sheet) =>
             {
                 Console.WriteLine($"[sheet] {sheet.Title}: {string.Join(", ", sheet.Buttons)} -> {sheet.Cancel}");
-                sheet.SetResult(sheet.Cancel);
+                Device.BeginInvokeOnMainThread(() => sheet.SetResult(sheet.Cancel));
             });
             application.SendStart();
             ShowVisiblePage();
@@ -250,6 +262,7 @@ namespace Xamarin.Forms.Platform.Android
                 Console.WriteLine($"[menu] {(menuShown ? "open" : "closed")}");
                 if (menuShown)
                 {
+                    flyout.Flyout.IsPlatformEnabled = true;
                     flyout.Flyout.SendAppearing();
                 }
                 else
@@ -260,10 +273,12 @@ namespace Xamarin.Forms.Platform.Android
         }
 
         /// <summary>
-        /// The page a container shows.
+        /// The page a container shows; each page on the way is on the platform now, so that its
+        /// alerts are shown.
         /// </summary>
         static Page Shown(Page page)
         {
+            page.IsPlatformEnabled = true;
             switch (page)
             {
                 case FlyoutPage flyout:

@@ -171,7 +171,10 @@ namespace ScreenSearch.ViewModels
                 else
                     SelectedLanguage = Languages.Where(l => l.Language == "en-US").FirstOrDefault();
 
-                await SaveSettings();
+                // Offline nothing could be selected, and saving would load the languages again
+                // without end.
+                if (SelectedLanguage != null)
+                    await SaveSettings();
             }
             else
             {
