@@ -16,6 +16,8 @@ namespace ScreenSearch.Tests
         {
             using var device = TestApp.Launch();
 
+            Assert.Contains("[appcenter] started", TestApp.Output);
+            Assert.True(TestApp.Output.IndexOf("[page] SplashPage") < TestApp.Output.IndexOf("[page] SearchPage"));
             device.Run(() =>
             {
                 var shell = Assert.IsType<FreshMvvm.FreshMasterDetailNavigationContainer>(Application.Current.MainPage);

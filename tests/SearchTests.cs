@@ -25,7 +25,7 @@ namespace ScreenSearch.Tests
 
             // A second tap while the page opens is ignored.
             var open = device.Tappables().First(t => t.Text.Contains("Titanic")).Tap;
-            device.Run(() => { open(); open(); });
+            device.Act(() => { open(); open(); });
             device.WaitFor(() => device.VisiblePage is MovieTabbedPage);
             Assert.Equal(2, device.Run(() => App.MasterDetail.Detail.Navigation.NavigationStack.Count));
             Assert.Equal("Titanic", device.Model<MovieTabbedViewModel>().MovieListResult.title);

@@ -52,7 +52,7 @@ namespace ScreenSearch.Tests
             device.Tap("Better Call Saul");
             device.WaitFor(() => device.VisiblePage is TVTabbedPage page && ((TVTabbedViewModel)page.BindingContext).TVListResult.name == "Better Call Saul");
 
-            device.Tap("toolbar");
+            device.Rotate();
             device.WaitFor(() => device.VisiblePage is SearchPage);
         }
 

@@ -40,7 +40,7 @@ namespace ScreenSearch.Tests
             Environment.SetEnvironmentVariable("DEVICE_ALERT_ANSWER", null);
             Environment.SetEnvironmentVariable("DEVICE_DATA", dataFolder ?? NewDataFolder());
             var device = AndroidDevice.Start();
-            device.WaitFor(() => device.VisiblePage is Pages.SearchPage);
+            device.WaitFor(() => Output.Contains("[page] SearchPage"));
             return device;
         }
 
@@ -56,8 +56,7 @@ namespace ScreenSearch.Tests
         /// </summary>
         public static void Tap(this AndroidDevice device, string text)
         {
-            var target = device.Tappables().First(t => t.Text.Contains(text));
-            device.Run(target.Tap);
+            device.Act(device.Tappables().First(t => t.Text.Contains(text)).Tap);
         }
     }
 }

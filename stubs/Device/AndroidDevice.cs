@@ -320,9 +320,18 @@ namespace DeviceHost
         #region What the user does
 
         /// <summary>
+        /// Does what the user does, then leaves the screen a moment to follow, as a user would.
+        /// </summary>
+        public void Act(Action action)
+        {
+            Run(action);
+            Thread.Sleep(100);
+        }
+
+        /// <summary>
         /// Types into the page's first search bar, as a user replacing its text.
         /// </summary>
-        public void Type(string text) => Run(() =>
+        public void Type(string text) => Act(() =>
         {
             var bar = Views(VisiblePage).OfType<SearchBar>().First();
             bar.Focus();
@@ -330,12 +339,12 @@ namespace DeviceHost
             bar.Text = text;
         });
 
-        public void PressSearch() => Run(() => ((ISearchBarController)Views(VisiblePage).OfType<SearchBar>().First()).OnSearchButtonPressed());
+        public void PressSearch() => Act(() => ((ISearchBarController)Views(VisiblePage).OfType<SearchBar>().First()).OnSearchButtonPressed());
 
         /// <summary>
         /// Scrolls every list on the page to its end: each row appears in turn.
         /// </summary>
-        public void Scroll() => Run(() =>
+        public void Scroll() => Act(() =>
         {
             foreach (var list in Views(VisiblePage).OfType<ListView>().ToList())
             {
@@ -353,7 +362,7 @@ namespace DeviceHost
         /// <summary>
         /// Moves the page's tab view or carousel to a panel.
         /// </summary>
-        public void Swipe(int index) => Run(() =>
+        public void Swipe(int index) => Act(() =>
         {
             var target = Views(VisiblePage).FirstOrDefault(v => v is Xamarin.CommunityToolkit.UI.Views.TabView || v is PanCardView.CubeView);
             switch (target)
@@ -370,17 +379,17 @@ namespace DeviceHost
         /// <summary>
         /// Chooses an entry, by its text, in the page's picker that offers it.
         /// </summary>
-        public void Pick(string text) => Run(() =>
+        public void Pick(string text) => Act(() =>
         {
             var picker = Views(VisiblePage).OfType<Picker>().First(p => p.Items.Contains(text));
             picker.SelectedIndex = picker.Items.IndexOf(text);
         });
 
-        public void ToggleMenu() => Run(() => ((FlyoutPage)Application.Current.MainPage).IsPresented = !((FlyoutPage)Application.Current.MainPage).IsPresented);
+        public void ToggleMenu() => Act(() => ((FlyoutPage)Application.Current.MainPage).IsPresented = !((FlyoutPage)Application.Current.MainPage).IsPresented);
 
-        public void Back() => Run(() => Application.Current.MainPage.SendBackButtonPressed());
+        public void Back() => Act(() => Application.Current.MainPage.SendBackButtonPressed());
 
-        public void Rotate() => Run(() => Xamarin.Essentials.DeviceDisplay.OnMainDisplayInfoChanged(new Xamarin.Essentials.DisplayInfo(2340, 1080, 3, Xamarin.Essentials.DisplayOrientation.Landscape)));
+        public void Rotate() => Act(() => Xamarin.Essentials.DeviceDisplay.OnMainDisplayInfoChanged(new Xamarin.Essentials.DisplayInfo(2340, 1080, 3, Xamarin.Essentials.DisplayOrientation.Landscape)));
 
         /// <summary>
         /// One input line: show, taps, tap N, type TEXT, search, scroll, swipe N, pick TEXT, menu,
@@ -399,8 +408,7 @@ namespace DeviceHost
                     Tappables().Select((t, i) => $"  {i}: {t.Text}").ToList().ForEach(Console.WriteLine);
                     break;
                 case "tap":
-                    var tap = Tappables()[int.Parse(argument)].Tap;
-                    Run(tap);
+                    Act(Tappables()[int.Parse(argument)].Tap);
                     break;
                 case "type":
                     Type(argument);

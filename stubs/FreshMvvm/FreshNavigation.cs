@@ -97,6 +97,11 @@ namespace FreshMvvm
         public Task PushPageModel<T>(object data, bool modal = false, bool animate = true) where T : FreshBasePageModel
         {
             var page = FreshPageModelResolver.ResolvePageModel<T>(data);
+            if (!modal)
+            {
+                // The pushed page navigates through the same container, even once popped.
+                ((PageModelCoreMethods)((FreshBasePageModel)page.BindingContext).CoreMethods).navigationService = NavigationService;
+            }
             return NavigationService.PushPage(page, modal, animate);
         }
 
@@ -121,13 +126,19 @@ namespace FreshMvvm
             Application.Current.MainPage = (Page)service;
         }
 
+        IFreshNavigationService navigationService;
+
         /// <summary>
-        /// The nearest container above the page.
+        /// The container the page was pushed on, else the nearest container above the page.
         /// </summary>
         IFreshNavigationService NavigationService
         {
             get
             {
+                if (navigationService != null)
+                {
+                    return navigationService;
+                }
                 Element element = currentPage;
                 while (element != null && !(element is IFreshNavigationService))
                 {

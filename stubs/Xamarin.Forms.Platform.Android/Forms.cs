@@ -210,6 +210,8 @@ namespace Xamarin.Forms.Platform.Android
 {
     public class FormsAppCompatActivity : global::Android.App.Activity
     {
+        static readonly object Subscriber = new object();
+
         Page visiblePage;
         bool menuShown;
 
@@ -220,14 +222,17 @@ namespace Xamarin.Forms.Platform.Android
         /// </summary>
         protected void LoadApplication(Application application)
         {
-            MessagingCenter.Subscribe<Page, AlertArguments>(this, Page.AlertSignalName, (page, alert) =>
+            // One app runs at a time: an earlier start's activity answers nothing any more.
+            MessagingCenter.Unsubscribe<Page, AlertArguments>(Subscriber, Page.AlertSignalName);
+            MessagingCenter.Unsubscribe<Page, ActionSheetArguments>(Subscriber, Page.ActionSheetSignalName);
+            MessagingCenter.Subscribe<Page, AlertArguments>(Subscriber, Page.AlertSignalName, (page, alert) =>
             {
                 var accept = alert.Accept != null && Environment.GetEnvironmentVariable("DEVICE_ALERT_ANSWER") != "cancel";
                 Console.WriteLine($"[alert] {alert.Title}: {alert.Message} -> {(accept ? alert.Accept : alert.Cancel)}");
                 // The user answers after the alert has shown.
                 Device.BeginInvokeOnMainThread(() => alert.SetResult(accept));
             });
-            MessagingCenter.Subscribe<Page, ActionSheetArguments>(this, Page.ActionSheetSignalName, (page, sheet) =>
+            MessagingCenter.Subscribe<Page, ActionSheetArguments>(Subscriber, Page.ActionSheetSignalName, (page, sheet) =>
             {
                 Console.WriteLine($"[sheet] {sheet.Title}: {string.Join(", ", sheet.Buttons)} -> {sheet.Cancel}");
                 Device.BeginInvokeOnMainThread(() => sheet.SetResult(sheet.Cancel));
