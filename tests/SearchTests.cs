@@ -30,5 +30,53 @@ namespace ScreenSearch.Tests
             Assert.Equal(2, device.Run(() => App.MasterDetail.Detail.Navigation.NavigationStack.Count));
             Assert.Equal("Titanic", device.Model<MovieTabbedViewModel>().MovieListResult.title);
         }
+
+        [Fact]
+        public void ShortOrUnmatchedQueryShowsNoResults()
+        {
+            using var device = TestApp.Launch();
+            var search = device.Model<SearchViewModel>();
+            device.Type("an");
+            device.PressSearch();
+            device.WaitFor(() => search.TotalResults == 21);
+
+            device.Type("a");
+            device.PressSearch();
+            device.WaitFor(() => search.SearchBarTextColour == Xamarin.Forms.Color.Red);
+            Assert.Empty(search.SearchResults);
+            Assert.Equal(1, TestApp.Output.Split("/search/multi").Length - 1);
+
+            device.Type("zzqx");
+            device.PressSearch();
+            device.WaitFor(() => search.WarningText == "No results found");
+            Assert.Equal(0, search.TotalResults);
+            Assert.False(search.HasResults);
+        }
+
+        [Fact]
+        public void HistoryKeepsTheFiveNewestAcrossRestarts()
+        {
+            var data = TestApp.NewDataFolder();
+            using (var device = TestApp.Launch(dataFolder: data))
+            {
+                var search = device.Model<SearchViewModel>();
+                foreach (var query in new[] { "an", "dark", "bad", "nolan", "the", "titanic" })
+                {
+                    device.Type(query);
+                    device.PressSearch();
+                    device.WaitFor(() => search.SearchHistoryList.FirstOrDefault()?.SearchText == query);
+                }
+            }
+
+            using (var device = TestApp.Launch(dataFolder: data))
+            {
+                var search = device.Model<SearchViewModel>();
+                device.WaitFor(() => search.SearchHistoryList?.Count == 5);
+                Assert.Equal(new[] { "titanic", "the", "nolan", "bad", "dark" }, search.SearchHistoryList.Select(h => h.SearchText));
+
+                device.Tap("StackLayout nolan");
+                device.WaitFor(() => search.Query == "nolan" && search.TotalResults == 1);
+            }
+        }
     }
 }
