@@ -7,24 +7,12 @@ namespace ScreenSearch.Tests
 {
     public class ActorTests
     {
-        static ActorCarouselViewModel OpenPerson(DeviceHost.AndroidDevice device, string query, string name)
-        {
-            var search = device.Model<SearchViewModel>();
-            device.Type(query);
-            device.PressSearch();
-            device.WaitFor(() => search.SearchResults.Any(r => r.MainText == name));
-            device.Tap(name);
-            device.WaitFor(() => device.VisiblePage is ActorCarouselPage);
-            var person = device.Model<ActorCarouselViewModel>();
-            device.WaitFor(() => person.ActorLoaded);
-            return person;
-        }
-
         [Fact]
         public void PersonPanelsSortFilterAndOpenACredit()
         {
             using var device = TestApp.Launch();
-            var person = OpenPerson(device, "nolan", "Christopher Nolan");
+            var person = device.OpenFromSearch<ActorCarouselViewModel>("nolan", "Christopher Nolan");
+            device.WaitFor(() => person.ActorLoaded);
             Assert.Contains("London, England, UK", device.Texts());
             Assert.Contains("British-American film maker of puzzle-box blockbusters.", device.Texts());
 
@@ -61,7 +49,8 @@ namespace ScreenSearch.Tests
         public void CrewJobsJoinPerShowAndGroupByYear()
         {
             using var device = TestApp.Launch();
-            var person = OpenPerson(device, "gilligan", "Vince Gilligan");
+            var person = device.OpenFromSearch<ActorCarouselViewModel>("gilligan", "Vince Gilligan");
+            device.WaitFor(() => person.ActorLoaded);
 
             device.Swipe(2);
             device.WaitFor(() => person.TVCreditsLoaded);
@@ -73,7 +62,8 @@ namespace ScreenSearch.Tests
         public void DeceasedPersonShowsAgeAtDeath()
         {
             using var device = TestApp.Launch();
-            OpenPerson(device, "ledger", "Heath Ledger");
+            var person = device.OpenFromSearch<ActorCarouselViewModel>("ledger", "Heath Ledger");
+            device.WaitFor(() => person.ActorLoaded);
 
             Assert.Contains("4/4/1979", device.Texts());
             Assert.Contains("1/22/2008 Age: 28", device.Texts());

@@ -10,24 +10,12 @@ namespace ScreenSearch.Tests
 {
     public class MovieTests
     {
-        static MovieTabbedViewModel OpenFilm(DeviceHost.AndroidDevice device, string query, string title)
-        {
-            var search = device.Model<SearchViewModel>();
-            device.Type(query);
-            device.PressSearch();
-            device.WaitFor(() => search.SearchResults.Any(r => r.MainText == title));
-            device.Tap(title);
-            device.WaitFor(() => device.VisiblePage is MovieTabbedPage);
-            var film = device.Model<MovieTabbedViewModel>();
-            device.WaitFor(() => film.MovieLoaded);
-            return film;
-        }
-
         [Fact]
         public void FilmPageGoesThroughItsTabs()
         {
             using var device = TestApp.Launch();
-            var film = OpenFilm(device, "dark knight", "The Dark Knight");
+            var film = device.OpenFromSearch<MovieTabbedViewModel>("dark knight", "The Dark Knight");
+            device.WaitFor(() => film.MovieLoaded);
             Assert.Contains("Batman faces a criminal mastermind who wants chaos in Gotham.", device.Texts());
 
             var sheet = device.Run(() => device.VisiblePage.FindByName<BottomSheetControl>("Sheet"));
@@ -76,7 +64,8 @@ namespace ScreenSearch.Tests
         public void FilmWithoutCreditsReviewsOrSimilarShowsNoData()
         {
             using var device = TestApp.Launch();
-            var film = OpenFilm(device, "harbour", "Harbour Lights");
+            var film = device.OpenFromSearch<MovieTabbedViewModel>("harbour", "Harbour Lights");
+            device.WaitFor(() => film.MovieLoaded);
 
             device.Swipe(1);
             device.WaitFor(() => film.CreditsLoaded);

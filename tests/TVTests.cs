@@ -7,24 +7,12 @@ namespace ScreenSearch.Tests
 {
     public class TVTests
     {
-        static TVTabbedViewModel OpenShow(DeviceHost.AndroidDevice device, string query, string name)
-        {
-            var search = device.Model<SearchViewModel>();
-            device.Type(query);
-            device.PressSearch();
-            device.WaitFor(() => search.SearchResults.Any(r => r.MainText == name));
-            device.Tap(name);
-            device.WaitFor(() => device.VisiblePage is TVTabbedPage);
-            var show = device.Model<TVTabbedViewModel>();
-            device.WaitFor(() => show.TVLoaded);
-            return show;
-        }
-
         [Fact]
         public void ShowPageGoesThroughItsTabs()
         {
             using var device = TestApp.Launch();
-            var show = OpenShow(device, "breaking", "Breaking Bad");
+            var show = device.OpenFromSearch<TVTabbedViewModel>("breaking", "Breaking Bad");
+            device.WaitFor(() => show.TVLoaded);
             Assert.Contains("A chemistry teacher turns to making drugs to secure his family's future.", device.Texts());
             Assert.True(show.ShowJW);
 
@@ -60,7 +48,8 @@ namespace ScreenSearch.Tests
         public void ShowWithoutSeasonsOrCreditsShowsNoData()
         {
             using var device = TestApp.Launch();
-            var show = OpenShow(device, "silent harbour", "Silent Harbour");
+            var show = device.OpenFromSearch<TVTabbedViewModel>("silent harbour", "Silent Harbour");
+            device.WaitFor(() => show.TVLoaded);
 
             Assert.False(show.HasSeasons);
             device.Swipe(1);

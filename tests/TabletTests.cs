@@ -15,6 +15,7 @@ namespace ScreenSearch.Tests
             device.Type("dark knight");
             device.PressSearch();
             device.WaitFor(() => search.SearchResults.Count == 2);
+            // The search rows show the overview column on a tablet.
             Assert.Contains("Batman faces a criminal mastermind who wants chaos in Gotham.", device.Texts());
 
             device.Tap("The Dark Knight");

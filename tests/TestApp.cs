@@ -52,6 +52,21 @@ namespace ScreenSearch.Tests
         public static T Model<T>(this AndroidDevice device) where T : class => device.Run(() => (T)device.VisiblePage.BindingContext);
 
         /// <summary>
+        /// Searches for the query and opens the result with the name; returns the opened page's
+        /// view model.
+        /// </summary>
+        public static TModel OpenFromSearch<TModel>(this AndroidDevice device, string query, string name) where TModel : class
+        {
+            var search = device.Model<ViewModels.SearchViewModel>();
+            device.Type(query);
+            device.PressSearch();
+            device.WaitFor(() => search.SearchResults.Any(r => r.MainText == name));
+            device.Tap(name);
+            device.WaitFor(() => device.VisiblePage.BindingContext is TModel);
+            return device.Model<TModel>();
+        }
+
+        /// <summary>
         /// Taps the first thing on the screen whose description contains the text.
         /// </summary>
         public static void Tap(this AndroidDevice device, string text)
