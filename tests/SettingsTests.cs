@@ -39,6 +39,12 @@ namespace ScreenSearch.Tests
                 Choose(device, "Français (fr-FR)", "Dark");
                 device.WaitFor(() => device.Texts().Contains("[Fr] Movies"));
                 Assert.Equal(OSAppTheme.Dark, device.Run(() => Application.Current.UserAppTheme));
+
+                // The French overview is empty, so the English one shows.
+                var film = device.OpenFromSearch<ViewModels.MovieTabbedViewModel>("inception", "Inception");
+                device.WaitFor(() => film.MovieLoaded);
+                device.WaitFor(() => device.Texts().Contains("A thief who steals secrets through dreams is asked to plant an idea instead."));
+                Assert.Contains(device.Texts(), t => t.StartsWith("[Fr] Summary | [Fr] Credits"));
             }
 
             using (var device = TestApp.Launch(dataFolder: data))

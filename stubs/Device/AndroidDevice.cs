@@ -311,6 +311,7 @@ namespace DeviceHost
             Label label => label.Text ?? label.FormattedText?.ToString(),
             SearchBar bar => $"[{bar.Text ?? bar.Placeholder}]",
             Button button => $"<{button.Text}>",
+            Xamarin.CommunityToolkit.UI.Views.TabView tabs => string.Join(" | ", tabs.TabItems.Select(t => t.Text)),
             Picker picker => $"({(picker.SelectedIndex >= 0 ? picker.Items[picker.SelectedIndex] : picker.Title)})",
             _ => null,
         }).Where(t => !string.IsNullOrWhiteSpace(t)).ToList());
