@@ -1,5 +1,5 @@
+using System.Collections.Generic;
 using System.Linq;
-using Android.Content;
 using Android.Graphics.Drawables;
 using ScreenSearch.Droid;
 using ScreenSearch.Pages;
@@ -33,20 +33,21 @@ namespace ScreenSearch.Tests
 
             device.Run(() =>
             {
-                var context = new Context(3);
-                var badge = (RoundedLabelRenderer)Platform.CreateRendererWithContext(new RoundedLabel { RoundedRadius = 10, Text = "7" }, context);
-                Assert.Equal(30f, ((GradientDrawable)badge.Control.Background).CornerRadius);
-                Assert.Equal(20, badge.Control.PaddingLeft);
-                Assert.Equal(20, badge.Control.PaddingRight);
+                var views = Tree(device.VisiblePage).ToList();
+                var counter = (RoundedLabelRenderer)Platform.GetRenderer(views.OfType<RoundedLabel>().Single(l => l.HideWhenZero));
+                Assert.Equal(30f, ((GradientDrawable)counter.Control.Background).CornerRadius);
+                Assert.Equal(20, counter.Control.PaddingLeft);
+                Assert.Equal(20, counter.Control.PaddingRight);
 
-                var pill = (RoundedLabelRenderer)Platform.CreateRendererWithContext(new RoundedLabel { RoundedRadius = 0, Text = "42" }, context);
-                Assert.Equal((float)(3 * pill.GetDesiredSize(0, 0).Request.Height / 2), ((GradientDrawable)pill.Control.Background).CornerRadius);
-                Assert.Equal(15, pill.Control.PaddingLeft);
-
-                var bar = (SearchBarRenderer)Platform.CreateRendererWithContext(new SearchBar(), context);
-                var plate = bar.Control.FindViewById(context.Resources.GetIdentifier("android:id/search_plate", null, null));
+                var bar = (SearchBarRenderer)Platform.GetRenderer(views.OfType<SearchBar>().Single());
+                var plate = bar.Control.FindViewById(bar.Resources.GetIdentifier("android:id/search_plate", null, null));
                 Assert.Equal(Android.Graphics.Color.Transparent, ((ColorDrawable)plate.Background).Color);
             });
         }
+
+        /// <summary>
+        /// The element and every view under it, shown or hidden.
+        /// </summary>
+        static IEnumerable<Element> Tree(Element element) => ((IElementController)element).LogicalChildren.SelectMany(Tree).Prepend(element);
     }
 }

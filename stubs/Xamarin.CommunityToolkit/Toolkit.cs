@@ -274,14 +274,18 @@ namespace Xamarin.CommunityToolkit.UI.Views
             }
         }
 
+        /// <summary>
+        /// Shows the selected item first: taking the old one out of Content clears its binding
+        /// context, which is then set again.
+        /// </summary>
         void ShowSelected()
         {
+            Content = SelectedIndex >= 0 && SelectedIndex < TabItems.Count ? TabItems[SelectedIndex] : null;
             foreach (var item in TabItems)
             {
                 SetInheritedBindingContext(item, BindingContext);
                 item.IsSelected = TabItems.IndexOf(item) == SelectedIndex;
             }
-            Content = SelectedIndex >= 0 && SelectedIndex < TabItems.Count ? TabItems[SelectedIndex] : null;
         }
     }
 

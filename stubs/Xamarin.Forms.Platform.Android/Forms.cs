@@ -217,7 +217,8 @@ namespace Xamarin.Forms.Platform.Android
 
         /// <summary>
         /// Starts the app and watches which page is shown, as the renderers would: the page that
-        /// becomes visible gets Appearing and the one it covers Disappearing. Alerts and action
+        /// becomes visible gets its views' registered renderers and Appearing, and the one it
+        /// covers Disappearing. Alerts and action
         /// sheets are written out and answered (DEVICE_ALERT_ANSWER=cancel declines them).
         /// </summary>
         protected void LoadApplication(Application application)
@@ -258,6 +259,7 @@ namespace Xamarin.Forms.Platform.Android
             {
                 visiblePage?.SendDisappearing();
                 visiblePage = page;
+                Platform.CreateRenderers(page, this);
                 Console.WriteLine($"[page] {page.GetType().Name} \"{page.Title}\"");
                 page.SendAppearing();
             }
@@ -403,6 +405,26 @@ namespace Xamarin.Forms.Platform.Android
 
     public static class Platform
     {
+        internal static readonly BindableProperty RendererProperty = BindableProperty.CreateAttached("Renderer", typeof(IVisualElementRenderer), typeof(Platform), null);
+
+        public static IVisualElementRenderer GetRenderer(VisualElement bindable) => (IVisualElementRenderer)bindable.GetValue(RendererProperty);
+
+        /// <summary>
+        /// Gives each view in the element's tree, shown or hidden, that has a registered renderer
+        /// and none yet, its renderer; the tree is taken as it is now.
+        /// </summary>
+        internal static void CreateRenderers(Element element, Context context)
+        {
+            if (element is VisualElement visual && GetRenderer(visual) == null && Registrar.Registered.GetHandlerType(visual.GetType()) != null)
+            {
+                visual.SetValue(RendererProperty, CreateRendererWithContext(visual, context));
+            }
+            foreach (var child in ((IElementController)element).LogicalChildren.ToList())
+            {
+                CreateRenderers(child, context);
+            }
+        }
+
         /// <summary>
         /// The renderer registered for the element's type, bound to the element.
         /// </summary>
