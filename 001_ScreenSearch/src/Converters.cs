@@ -42,11 +42,8 @@ namespace ScreenSearch
     /// <summary>
     /// True for a runtime of more than 0 minutes.
     /// </summary>
-    public class RuntimeHasDataFormatter : IValueConverter
+    public class RuntimeHasDataFormatter : PositiveIsTrue
     {
-        public object Convert(object value, Type targetType, object parameter, CultureInfo culture) => value != null && System.Convert.ToInt64(value) > 0;
-
-        public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture) => throw new NotSupportedException();
     }
 
     /// <summary>
