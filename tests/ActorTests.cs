@@ -1,3 +1,4 @@
+using System;
 using System.Linq;
 using ScreenSearch.Pages;
 using ScreenSearch.ViewModels;
@@ -67,6 +68,18 @@ namespace ScreenSearch.Tests
 
             Assert.Contains("4/4/1979", device.Texts());
             Assert.Contains("1/22/2008 Age: 28", device.Texts());
+
+            // Failed credits are not marked loaded, and showing their panel again retries them.
+            Environment.SetEnvironmentVariable("STANDIN_FAIL", "/person/9/");
+            device.Swipe(1);
+            device.Swipe(2);
+            device.WaitFor(() => !person.MovieCreditsLoading && !person.TVCreditsLoading);
+            Assert.False(person.MovieCreditsLoaded || person.TVCreditsLoaded);
+            Environment.SetEnvironmentVariable("STANDIN_FAIL", null);
+            device.Swipe(1);
+            device.WaitFor(() => person.MovieCreditsLoaded);
+            device.Swipe(2);
+            device.WaitFor(() => person.TVCreditsLoaded);
         }
     }
 }

@@ -1,3 +1,4 @@
+using System;
 using System.Linq;
 using BottomSheet.Controls;
 using DeviceHost;
@@ -72,6 +73,13 @@ namespace ScreenSearch.Tests
             Assert.False(film.HasCredits);
             device.Swipe(3);
             device.WaitFor(() => film.ReviewsHasWarning);
+
+            // A failed page ends the busy state and is asked for again when the tab shows again.
+            Environment.SetEnvironmentVariable("STANDIN_FAIL", "/similar");
+            device.Swipe(4);
+            device.WaitFor(() => TestApp.Output.Contains("[crashes] HttpRequestException") && !film.IsSearching);
+            Environment.SetEnvironmentVariable("STANDIN_FAIL", null);
+            device.Swipe(3);
             device.Swipe(4);
             device.WaitFor(() => film.HasWarning);
             Assert.Equal("No results found", film.WarningText);

@@ -51,6 +51,15 @@ namespace ScreenSearch.Tests
             device.WaitFor(() => search.WarningText == "No results found");
             Assert.Equal(0, search.TotalResults);
             Assert.False(search.HasResults);
+
+            // A failed search ends the busy state, and the next one runs.
+            System.Environment.SetEnvironmentVariable("STANDIN_FAIL", "/search/");
+            device.Type("dark");
+            device.PressSearch();
+            device.WaitFor(() => TestApp.Output.Contains("[crashes] HttpRequestException") && !search.IsSearching);
+            System.Environment.SetEnvironmentVariable("STANDIN_FAIL", null);
+            device.PressSearch();
+            device.WaitFor(() => search.TotalResults > 0);
         }
 
         [Fact]

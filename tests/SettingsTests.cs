@@ -30,7 +30,8 @@ namespace ScreenSearch.Tests
         public void LanguageAndThemeChangeTheSearchPageAndStay()
         {
             var data = TestApp.NewDataFolder();
-            using (var device = TestApp.Launch(dataFolder: data))
+            // English (World) has no LCID of its own and is not in the list, so en-US is taken.
+            using (var device = TestApp.Launch(dataFolder: data, locale: "en-001"))
             {
                 device.ToggleMenu();
                 device.Tap("Settings");
@@ -40,7 +41,8 @@ namespace ScreenSearch.Tests
                 device.WaitFor(() => device.Texts().Contains("[Fr] Movies"));
                 Assert.Equal(OSAppTheme.Dark, device.Run(() => Application.Current.UserAppTheme));
 
-                // The French overview is empty, so the English one shows.
+                // The French overview is empty, so the English one shows; the revenue is above the
+                // 32-bit range.
                 var film = device.OpenFromSearch<ViewModels.MovieTabbedViewModel>("inception", "Inception");
                 device.WaitFor(() => film.MovieLoaded);
                 device.WaitFor(() => device.Texts().Contains("A thief who steals secrets through dreams is asked to plant an idea instead."));
@@ -81,6 +83,10 @@ namespace ScreenSearch.Tests
             device.ToggleMenu();
             device.Tap("Settings");
             device.WaitFor(() => TestApp.Output.Contains("[alert] Connection: No internet connection"));
+
+            // Saving keeps the stored language.
+            device.Tap("button");
+            device.WaitFor(() => device.VisiblePage is SearchPage);
         }
     }
 }

@@ -30,7 +30,7 @@ namespace ScreenSearch.Tests
         /// </summary>
         public static string Output => Written.ToString();
 
-        public static AndroidDevice Launch(string idiom = "Phone", string dataFolder = null)
+        public static AndroidDevice Launch(string idiom = "Phone", string dataFolder = null, string locale = "en-US")
         {
             Written.GetStringBuilder().Clear();
             Environment.SetEnvironmentVariable("TMDB_API_URL", Server.ApiUrl);
@@ -38,6 +38,8 @@ namespace ScreenSearch.Tests
             Environment.SetEnvironmentVariable("DEVICE_IDIOM", idiom);
             Environment.SetEnvironmentVariable("DEVICE_OFFLINE", null);
             Environment.SetEnvironmentVariable("DEVICE_ALERT_ANSWER", null);
+            Environment.SetEnvironmentVariable("DEVICE_LOCALE", locale);
+            Environment.SetEnvironmentVariable("STANDIN_FAIL", null);
             Environment.SetEnvironmentVariable("DEVICE_DATA", dataFolder ?? NewDataFolder());
             var device = AndroidDevice.Start();
             device.WaitFor(() => Output.Contains("[page] SearchPage"));

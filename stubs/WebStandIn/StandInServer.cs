@@ -82,6 +82,12 @@ namespace WebStandIn
             {
                 var request = context.Request;
                 var query = request.QueryString;
+                // STANDIN_FAIL, read on each request, makes the server fail the paths that contain it.
+                var failing = Environment.GetEnvironmentVariable("STANDIN_FAIL");
+                if (!string.IsNullOrEmpty(failing) && request.Url.AbsolutePath.Contains(failing))
+                {
+                    throw new InvalidOperationException("Failing on purpose");
+                }
                 body = request.HttpMethod == "POST" && request.Url.AbsolutePath == "/translate"
                     ? Translate(query["to"], new StreamReader(request.InputStream).ReadToEnd())
                     : Route(request.Url.AbsolutePath.TrimEnd('/').Split('/').Skip(2).ToArray(), query);
@@ -336,6 +342,7 @@ namespace WebStandIn
                 ["tagline"] = m["tagline"]?.DeepClone(),
                 ["release_date"] = m["release_date"]?.DeepClone(),
                 ["runtime"] = m["runtime"]?.DeepClone(),
+                ["revenue"] = m["revenue"]?.DeepClone(),
                 ["status"] = m["status"]?.DeepClone(),
                 ["poster_path"] = m["poster_path"]?.DeepClone(),
                 ["genres"] = Genres(m),

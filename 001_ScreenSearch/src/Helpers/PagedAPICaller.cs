@@ -62,7 +62,7 @@ namespace ScreenSearch.Helpers
                 {
                     res = apiFunc(EntityId, CurrentPageNo);
                 }
-                // If the request throws, the closing Searching false message is never sent.
+                // If the request throws, GetNextPageAsync sends the closing Searching false message.
                 await res;
                 TotalPages = res.Result.total_pages;
                 TotalResults = res.Result.total_results;
@@ -92,18 +92,24 @@ namespace ScreenSearch.Helpers
         {
             if (CurrentPageNo == 0 || CurrentPageNo + 1 <= TotalPages)
             {
-                // The page number is advanced before the call, so a failed request still moves
-                // past that page.
+                // The page number is advanced before the call and moved back when the page could
+                // not be loaded, so a later call asks for it again.
                 CurrentPageNo++;
                 try
                 {
                     await CallApiAsync();
+                    if (!ConnectivityOk)
+                    {
+                        CurrentPageNo--;
+                    }
                 }
                 catch(HttpRequestException ex)
                 {
                     // Only HttpRequestException is caught and reported; other exceptions reach the
-                    // caller.
+                    // caller. The request is over, so the Searching message is closed.
+                    CurrentPageNo--;
                     Crashes.TrackError(ex);
+                    MessagingCenter.Send(Application.Current, Events.Searching, false);
                 }
             }
         }

@@ -4,7 +4,7 @@ using System.Runtime.CompilerServices;
 
 namespace ScreenSearch.Models
 {
-    public class BaseModel
+    public class BaseModel : INotifyPropertyChanged
     {
         public event PropertyChangedEventHandler PropertyChanged;
         protected void OnPropertyChanged([CallerMemberName] string propertyName = null)

@@ -15,7 +15,7 @@ namespace ScreenSearch.Models
         public bool adult { get; set; }
         public string backdrop_path { get; set; }
         public object belongs_to_collection { get; set; }
-        public int? budget { get; set; }
+        public long? budget { get; set; }
         public List<Genre> genres { get; set; }
         public string homepage { get; set; }
         public long id { get; set; }
@@ -28,7 +28,7 @@ namespace ScreenSearch.Models
         public List<ProductionCompany> production_companies { get; set; }
         public List<ProductionCountry> production_countries { get; set; }
         public string release_date { get; set; }
-        public int? revenue { get; set; }
+        public long? revenue { get; set; }
         public int? runtime { get; set; }
         public List<SpokenLanguage> spoken_languages { get; set; }
         public string status { get; set; }

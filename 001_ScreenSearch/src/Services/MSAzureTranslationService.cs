@@ -42,7 +42,7 @@ namespace ScreenSearch.Services
 
         public async Task<string> TranslateTextAsync(string input, string sourceLang, string targetLang)
         {
-            bool isCapitalized = char.IsUpper(input.First());
+            bool isCapitalized = !string.IsNullOrEmpty(input) && char.IsUpper(input[0]);
 
             if (isCapitalized && textinfo == null)
             {
@@ -58,7 +58,7 @@ namespace ScreenSearch.Services
                 request.Content = new StringContent(json, Encoding.UTF8, "application/json");
                 request.Headers.Add("Ocp-Apim-Subscription-Key", key);
 
-                var response = await client.SendAsync(request);
+                using var response = await client.SendAsync(request);
 
                 if (response.IsSuccessStatusCode)
                 {

@@ -328,8 +328,10 @@ namespace ScreenSearch.Services
             _jsonSerializerSettings.MissingMemberHandling = MissingMemberHandling.Ignore;
 
             // The region is taken from the UI culture when the service is created. Later culture
-            // changes are not picked up.
-            RegionInfo myRI1 = new RegionInfo(CultureInfo.CurrentUICulture.LCID);
+            // changes are not picked up. It goes by the specific culture's name, so neutral and
+            // custom cultures have one too; the invariant culture has none and takes the current
+            // region.
+            RegionInfo myRI1 = CultureInfo.CurrentUICulture.Name == "" ? RegionInfo.CurrentRegion : new RegionInfo(CultureInfo.CreateSpecificCulture(CultureInfo.CurrentUICulture.Name).Name);
             Region = myRI1.TwoLetterISORegionName;
 
             // Keys are the numeric release type codes, paired with display names.
@@ -347,8 +349,9 @@ namespace ScreenSearch.Services
         /// <summary>
         /// Sends each request up to six times, because the counter is bumped before each send and
         /// the loop runs while it is at most 5. A 503 waits a fixed 2 s before the next try. A 429
-        /// retries only if a Retry-After header is present. Every other status, including other
-        /// failures, goes straight back to the caller.
+        /// retries only if a Retry-After header is present. Every other status goes straight back
+        /// to the caller. A send that throws is tried again after 2 s; the last one's exception
+        /// goes to the caller.
         /// </summary>
         private class RetryHandler : DelegatingHandler
         {
@@ -361,6 +364,8 @@ namespace ScreenSearch.Services
                     try
                     {
                         retryCount += 1;
+                        // The response of the previous try is discarded, so it is released.
+                        response?.Dispose();
                         response = await base.SendAsync(request, cancellationToken);
                         if (response.StatusCode == HttpStatusCode.ServiceUnavailable)
                         {
@@ -380,12 +385,16 @@ namespace ScreenSearch.Services
                     }
                     catch (Exception e)
                     {
+                        // The last attempt's failure goes to the caller.
+                        if (retryCount > 5)
+                        {
+                            throw;
+                        }
                         await Task.Delay(2000, cancellationToken);
                     }
                 }
 
-                // Reached only after all six attempts. It returns the last 503 or 429, or null if
-                // every attempt threw.
+                // Reached only after all six attempts. It returns the last 503 or 429.
                 return response;
             }
         }

@@ -420,8 +420,7 @@ namespace ScreenSearch.ViewModels
                             // When a non-English request returns an empty biography, the same
                             // actor is fetched again with language ignored, and only the biography
                             // is taken from that result. IgnoreLanguage is a shared service flag;
-                            // if the second fetch throws, the reset on the next line is skipped
-                            // and the flag stays true.
+                            // if the second fetch throws, the catch below resets it.
                             if (string.IsNullOrEmpty(Actor.biography))
                             {
                                 App.TMDBService.IgnoreLanguage = true;
@@ -438,6 +437,7 @@ namespace ScreenSearch.ViewModels
                     }
                     catch (Exception ex)
                     {
+                        App.TMDBService.IgnoreLanguage = false;
                         // Failures are only surfaced when connectivity has dropped. Either way the
                         // actor is marked loaded below, so it is not retried automatically.
                         if (Connectivity.NetworkAccess != NetworkAccess.Internet)
@@ -468,9 +468,26 @@ namespace ScreenSearch.ViewModels
                 {
                     MovieCreditsLoading = true;
 
-                    // Unlike the actor fetch, there is no try/catch here. An exception leaves
-                    // MovieCreditsLoading true, which blocks every later attempt on this instance.
-                    ActorMovieCredits movieCreditsResult = await App.TMDBService.GetActorMovieCreditsAsync(_actorId);
+                    ActorMovieCredits movieCreditsResult = null;
+                    try
+                    {
+                        movieCreditsResult = await App.TMDBService.GetActorMovieCreditsAsync(_actorId);
+                    }
+                    catch (Exception)
+                    {
+                        // As with the actor fetch, failures are only surfaced when connectivity
+                        // has dropped.
+                        if (Connectivity.NetworkAccess != NetworkAccess.Internet)
+                        {
+                            await CoreMethods.DisplayAlert("Connection", "Internet connection lost", "Ok");
+                        }
+                    }
+                    // Without credits nothing is marked loaded, so showing the panel again retries.
+                    if (movieCreditsResult == null)
+                    {
+                        MovieCreditsLoading = false;
+                        return RetVal;
+                    }
 
                     List<ActorMovieCast> CrewGrouper = new List<ActorMovieCast>();
                     // Crew jobs are collapsed into one cast-shaped entry per original_title, with
@@ -554,7 +571,23 @@ namespace ScreenSearch.ViewModels
                 {
                     TVCreditsLoading = true;
 
-                    ActorTVCredits tvCreditsResult = await App.TMDBService.GetActorTVCreditsAsync(_actorId);
+                    ActorTVCredits tvCreditsResult = null;
+                    try
+                    {
+                        tvCreditsResult = await App.TMDBService.GetActorTVCreditsAsync(_actorId);
+                    }
+                    catch (Exception)
+                    {
+                        if (Connectivity.NetworkAccess != NetworkAccess.Internet)
+                        {
+                            await CoreMethods.DisplayAlert("Connection", "Internet connection lost", "Ok");
+                        }
+                    }
+                    if (tvCreditsResult == null)
+                    {
+                        TVCreditsLoading = false;
+                        return RetVal;
+                    }
 
                     List<ActorTVCast> CrewGrouper = new List<ActorTVCast>();
                     tvCreditsResult.crew.ForEach(atvc =>

@@ -251,9 +251,9 @@ namespace ScreenSearch.ViewModels
             IconColour = GetIconColour();
             MenuIconColour = Color.White;
             this.RaisePropertyChanged(nameof(IconColour));
-            // The Searching subscription is keyed on Application.Current, not on this page model,
-            // so every page model shares the same subscriber key for this message.
-            MessagingCenter.Subscribe<Application, bool>(Application.Current, Events.Searching, (s, e) =>
+            // The subscriptions are keyed on this page model, so they go with it once its page is
+            // gone.
+            MessagingCenter.Subscribe<Application, bool>(this, Events.Searching, (s, e) =>
             {
                 IsSearching = e;
             });
@@ -263,7 +263,7 @@ namespace ScreenSearch.ViewModels
             });
             // A Flyout message from any page resets the icon colours on every page model that has
             // run Init.
-            MessagingCenter.Instance.Subscribe<Application, bool>(Application.Current, Events.Flyout, (s, e) =>
+            MessagingCenter.Instance.Subscribe<Application, bool>(this, Events.Flyout, (s, e) =>
             {
                 IconColour = GetIconColour();
                 MenuIconColour = Color.White;

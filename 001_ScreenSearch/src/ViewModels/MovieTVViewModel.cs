@@ -498,9 +498,9 @@ namespace ScreenSearch.ViewModels
 
         public Command ReviewsItemAppearingCommand => new Command(async () =>
         {
-            // Unlike the similar list, this fetches on any appearing item while pages remain, not
-            // only when the last item shows.
-            if (pacReviews.TotalPages > 1 && pacReviews.CurrentPageNo < pacReviews.TotalPages)
+            // Runs each time the list nears its end while pages remain, but not while a page is
+            // still being fetched, so fetches do not overlap.
+            if (!IsSearching && pacReviews.TotalPages > 1 && pacReviews.CurrentPageNo < pacReviews.TotalPages)
             {
                 await pacReviews.GetNextPageAsync();
             }

@@ -245,7 +245,7 @@ namespace ScreenSearch.ViewModels
             pacReviews = new PagedAPICaller<ReviewResult>(_movieId, Reviews, App.TMDBService.GetMovieReviewsAsync);
 
             // On phones any orientation change returns to the root page.
-            MessagingCenter.Subscribe<Application, DisplayInfo>(Application.Current, Events.OrientationChanged, async (s, a) =>
+            MessagingCenter.Subscribe<Application, DisplayInfo>(this, Events.OrientationChanged, async (s, a) =>
             {
                 if (Device.Idiom == TargetIdiom.Phone)
                 {
@@ -430,52 +430,67 @@ namespace ScreenSearch.ViewModels
                 {
                     MovieIsLoading = true;
 
-                    Movie = await App.TMDBService.GetMoviePlusAsync(_movieId);
-
-                    // When a non-English language returns no overview, the movie is fetched again
-                    // with the language ignored and only its overview is copied over; the flag is
-                    // reset right after so later calls use the language again.
-                    if (!App.TMDBService.UsingEnglish() && string.IsNullOrEmpty(Movie.overview))
+                    try
                     {
-                        App.TMDBService.IgnoreLanguage = true;
-                        var m = await App.TMDBService.GetMovieAsync(_movieId);
-                        App.TMDBService.IgnoreLanguage = false;
-                        Movie.overview = m.overview;
-                        // Movie is the same instance here, so the setter's equality check would
-                        // skip notification; the change is raised by hand so bindings pick up the
-                        // new overview.
-                        RaisePropertyChanged(nameof(Movie));
-                    }
+                        Movie = await App.TMDBService.GetMoviePlusAsync(_movieId);
 
-                    // Streaming
-                    if (Movie.watchproviders != null)
-                    {
-                        // The watch-provider results are keyed by region code as property names,
-                        // so the region string is looked up by reflection; a region with no
-                        // matching property yields null and leaves the streaming, rent and buy
-                        // lists unchanged.
-                        if (Movie.watchproviders.results.GetType().GetProperty(App.TMDBService.Region)?.GetValue(Movie.watchproviders.results, null) is StreamingCountry sc)
+                        // When a non-English language returns no overview, the movie is fetched again
+                        // with the language ignored and only its overview is copied over; the flag is
+                        // reset right after, or in the catch below, so later calls use the language
+                        // again.
+                        if (!App.TMDBService.UsingEnglish() && string.IsNullOrEmpty(Movie.overview))
                         {
-                            if (sc.flatrate != null)
-                                JustWatchStream = new ObservableCollection<StreamProvider>(sc.flatrate.OrderBy(x => x.display_priority));
-                            if (sc.rent != null)
-                                JustWatchRent = new ObservableCollection<StreamProvider>(sc.rent.OrderBy(x => x.display_priority));
-                            if (sc.buy != null)
-                                JustWatchBuy = new ObservableCollection<StreamProvider>(sc.buy.OrderBy(x => x.display_priority));
+                            App.TMDBService.IgnoreLanguage = true;
+                            var m = await App.TMDBService.GetMovieAsync(_movieId);
+                            App.TMDBService.IgnoreLanguage = false;
+                            Movie.overview = m.overview;
+                            // Movie is the same instance here, so the setter's equality check would
+                            // skip notification; the change is raised by hand so bindings pick up the
+                            // new overview.
+                            RaisePropertyChanged(nameof(Movie));
+                        }
+
+                        // Streaming
+                        if (Movie.watchproviders != null)
+                        {
+                            // The watch-provider results are keyed by region code as property names,
+                            // so the region string is looked up by reflection; a region with no
+                            // matching property yields null and leaves the streaming, rent and buy
+                            // lists unchanged.
+                            if (Movie.watchproviders.results.GetType().GetProperty(App.TMDBService.Region)?.GetValue(Movie.watchproviders.results, null) is StreamingCountry sc)
+                            {
+                                if (sc.flatrate != null)
+                                    JustWatchStream = new ObservableCollection<StreamProvider>(sc.flatrate.OrderBy(x => x.display_priority));
+                                if (sc.rent != null)
+                                    JustWatchRent = new ObservableCollection<StreamProvider>(sc.rent.OrderBy(x => x.display_priority));
+                                if (sc.buy != null)
+                                    JustWatchBuy = new ObservableCollection<StreamProvider>(sc.buy.OrderBy(x => x.display_priority));
+                            }
+                        }
+
+                        var releaseDatesList = Movie.releases.countries.Where(c => c.iso_3166_1 == App.TMDBService.Region).ToList();
+                        ReleaseDates = new ObservableCollection<Country>(releaseDatesList);
+                        // One line per regional release: a parsable date in the current culture's
+                        // short pattern followed by a space, then "cert: X" if a certification exists.
+                        // For example, a release on 2019-03-08 with certification 12 gives "08/03/2019
+                        // cert: 12" under a day-first culture; an unparsable date with no
+                        // certification gives an empty line.
+                        ReleaseDatesText = string.Join(Environment.NewLine, ReleaseDates.Select(rd => (DateTime.TryParse(rd.release_date, out var date) ? date.ToString(System.Globalization.CultureInfo.CurrentCulture.DateTimeFormat.ShortDatePattern) + " " : string.Empty) + (string.IsNullOrWhiteSpace(rd.certification) ? string.Empty : $"cert: {rd.certification}")));
+
+                        MovieLoaded = true;
+                    }
+                    catch (Exception)
+                    {
+                        // A failed load is not marked loaded, so a later call can retry; the
+                        // error is surfaced only when connectivity has dropped.
+                        App.TMDBService.IgnoreLanguage = false;
+                        if (Connectivity.NetworkAccess != NetworkAccess.Internet)
+                        {
+                            await CoreMethods.DisplayAlert("Connection", "Internet connection lost", "Ok");
                         }
                     }
 
-                    var releaseDatesList = Movie.releases.countries.Where(c => c.iso_3166_1 == App.TMDBService.Region).ToList();
-                    ReleaseDates = new ObservableCollection<Country>(releaseDatesList);
-                    // One line per regional release: a parsable date in the current culture's
-                    // short pattern followed by a space, then "cert: X" if a certification exists.
-                    // For example, a release on 2019-03-08 with certification 12 gives "08/03/2019
-                    // cert: 12" under a day-first culture; an unparsable date with no
-                    // certification gives an empty line.
-                    ReleaseDatesText = string.Join(Environment.NewLine, ReleaseDates.Select(rd => (DateTime.TryParse(rd.release_date, out var date) ? date.ToString(System.Globalization.CultureInfo.CurrentCulture.DateTimeFormat.ShortDatePattern) + " " : string.Empty) + (string.IsNullOrWhiteSpace(rd.certification) ? string.Empty : $"cert: {rd.certification}")));
-
                     MovieIsLoading = false;
-                    MovieLoaded = true;
                 }
                 else
                 {
@@ -496,77 +511,94 @@ namespace ScreenSearch.ViewModels
 
                     CreditsIsLoading = true;
 
-                    var credits = await App.TMDBService.GetMovieCreditsAsync(_movieId);
-
-                    // With no cast at all, neither group is built and only a "no data" toast is
-                    // shown, even if crew exists.
-                    HasCredits = credits.cast.Count > 0;
-                    if (HasCredits)
+                    try
                     {
-                        // Cast entries without a person id are resolved through their credit id in
-                        // parallel, so every cast member has an id before the lists are built;
-                        // SelectActorCommand reads id.Value and needs it set.
-                        await Task.WhenAll(credits.cast.Where(c => !c.id.HasValue).Select(async mc =>
+                        var credits = await App.TMDBService.GetMovieCreditsAsync(_movieId);
+
+                        // With no cast at all, neither group is built and only a "no data" toast is
+                        // shown, even if crew exists.
+                        HasCredits = credits.cast.Count > 0;
+                        if (HasCredits)
                         {
-                            var cred = await App.TMDBService.GetCreditAsync(mc.credit_id);
-                            mc.id = cred.person.id;
-                        }));
-
-                        // Directors and actors are built on two background tasks at once; both add
-                        // to Cast, so the order of the director and cast groups within Cast
-                        // depends on which task finishes first.
-                        await Task.WhenAll(new List<Task> { Task.Run(() =>
+                            // Cast entries without a person id are resolved through their credit id in
+                            // parallel, so every cast member has an id before the lists are built;
+                            // SelectActorCommand reads id.Value and needs it set.
+                            await Task.WhenAll(credits.cast.Where(c => !c.id.HasValue).Select(async mc =>
                             {
-                                // Directors are crew members whose job matches "director"
-                                // case-insensitively; each is copied into a MovieCast with its job
-                                // as the character so it can share the cast list layout.
-                                List<MovieCrew> directors = credits.crew.Where(c => c.job.SafeToLower() == "director").ToList();
-                                List<MovieCast> directorsAsCast = new List<MovieCast>();
+                                var cred = await App.TMDBService.GetCreditAsync(mc.credit_id);
+                                mc.id = cred.person.id;
+                            }));
 
-                                directors.ForEach(d =>
+                            // Directors and actors are built on two background tasks at once; both add
+                            // to Cast under a lock, so the order of the director and cast groups
+                            // within Cast depends on which task finishes first.
+                            await Task.WhenAll(new List<Task> { Task.Run(() =>
                                 {
-                                    MovieCast mc = new MovieCast { character = d.job };
-                                    PropertyCopier<MovieCrew, MovieCast>.Copy(d, mc);
-                                    mc.id = d.id;
-                                    directorsAsCast.Add(mc);
-                                });
+                                    // Directors are crew members whose job matches "director"
+                                    // case-insensitively; each is copied into a MovieCast with its job
+                                    // as the character so it can share the cast list layout.
+                                    List<MovieCrew> directors = credits.crew.Where(c => c.job.SafeToLower() == "director").ToList();
+                                    List<MovieCast> directorsAsCast = new List<MovieCast>();
 
-                                if (directorsAsCast.Count > 0)
+                                    directors.ForEach(d =>
+                                    {
+                                        MovieCast mc = new MovieCast { character = d.job };
+                                        PropertyCopier<MovieCrew, MovieCast>.Copy(d, mc);
+                                        mc.id = d.id;
+                                        directorsAsCast.Add(mc);
+                                    });
+
+                                    if (directorsAsCast.Count > 0)
+                                    {
+                                        lock (Cast)
+                                        {
+                                            Cast.Add(new CrewGroup(directorsAsCast) { Group = directorsAsCast.Count == 1 ? App.TMDBService.GetLabelText(nameof(AppResources.DirectorText)) : App.TMDBService.GetLabelText(nameof(AppResources.DirectorsText)) });
+                                        }
+                                        ShowDirectors = true;
+                                        if (directorsAsCast.Count == 1)
+                                        {
+                                            DirectorsText = App.TMDBService.GetLabelText(nameof(AppResources.DirectorText));
+                                        }
+                                        else if (directorsAsCast.Count > 1)
+                                        {
+                                            DirectorsText = App.TMDBService.GetLabelText(nameof(AppResources.DirectorsText));
+                                        }
+
+                                        CastDirectors = new ObservableCollection<MovieCast>(directorsAsCast);
+                                    }
+                                    Console.WriteLine(DateTime.Now.ToString());
+                                }),
+                                Task.Run(() =>
                                 {
-                                    Cast.Add(new CrewGroup(directorsAsCast) { Group = directorsAsCast.Count == 1 ? App.TMDBService.GetLabelText(nameof(AppResources.DirectorText)) : App.TMDBService.GetLabelText(nameof(AppResources.DirectorsText)) });
-                                    ShowDirectors = true;
-                                    if (directorsAsCast.Count == 1)
+                                    lock (Cast)
                                     {
-                                        DirectorsText = App.TMDBService.GetLabelText(nameof(AppResources.DirectorText));
+                                        Cast.Add(new CrewGroup(credits.cast) { Group = App.TMDBService.GetLabelText(nameof(AppResources.CastText)) });
                                     }
-                                    else if (directorsAsCast.Count > 1)
-                                    {
-                                        DirectorsText = App.TMDBService.GetLabelText(nameof(AppResources.DirectorsText));
-                                    }
+                                    ActorsText = App.TMDBService.GetLabelText(nameof(AppResources.CastText));
+                                    CastActors = new ObservableCollection<MovieCast>(credits.cast);
+                                    ShowActors = credits.cast.Count > 0;
+                                    Console.WriteLine(DateTime.Now.ToString());
+                                }) });
+                        }
+                        else
+                        {
+                            UserDialogs.Instance.Toast(new ToastConfig(App.TMDBService.GetLabelText(nameof(AppResources.NoDataText))) { Position = ToastPosition.Top, BackgroundColor = System.Drawing.Color.Red, MessageTextColor = System.Drawing.Color.White });
+                        }
 
-                                    CastDirectors = new ObservableCollection<MovieCast>(directorsAsCast);
-                                }
-                                Console.WriteLine(DateTime.Now.ToString());
-                            }),
-                            Task.Run(() =>
-                            {
-                                Cast.Add(new CrewGroup(credits.cast) { Group = App.TMDBService.GetLabelText(nameof(AppResources.CastText)) });
-                                ActorsText = App.TMDBService.GetLabelText(nameof(AppResources.CastText));
-                                CastActors = new ObservableCollection<MovieCast>(credits.cast);
-                                ShowActors = credits.cast.Count > 0;
-                                Console.WriteLine(DateTime.Now.ToString());
-                            }) });
+                        CreditsLoaded = true;
                     }
-                    else
+                    catch (Exception)
                     {
-                        UserDialogs.Instance.Toast(new ToastConfig(App.TMDBService.GetLabelText(nameof(AppResources.NoDataText))) { Position = ToastPosition.Top, BackgroundColor = System.Drawing.Color.Red, MessageTextColor = System.Drawing.Color.White });
+                        // As with the details, a failed load is not marked loaded.
+                        if (Connectivity.NetworkAccess != NetworkAccess.Internet)
+                        {
+                            await CoreMethods.DisplayAlert("Connection", "Internet connection lost", "Ok");
+                        }
                     }
 
-                    // The loading overlay is hidden and the loaded flag set on both the data and
-                    // no-data paths.
+                    // The loading overlay is hidden on the data, no-data and failure paths.
                     UserDialogs.Instance.HideLoading();
                     CreditsIsLoading = false;
-                    CreditsLoaded = true;
                 }
                 else
                 {

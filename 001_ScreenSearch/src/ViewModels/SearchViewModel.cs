@@ -360,7 +360,20 @@ namespace ScreenSearch.ViewModels
             {
                 // Results are appended to SearchResults, so paging grows the list while a new
                 // search starts from an empty one after Reset.
-                SearchResult partialResult = await App.TMDBService.GetSearchResultAsync(CurrentResultsPage, Query);
+                SearchResult partialResult = null;
+                try
+                {
+                    partialResult = await App.TMDBService.GetSearchResultAsync(CurrentResultsPage, Query);
+                }
+                catch (Exception)
+                {
+                    // The service has reported the failure; the search ends with what it has.
+                }
+                if (partialResult == null)
+                {
+                    IsSearching = false;
+                    return true;
+                }
                 TotalPages = partialResult.total_pages;
                 TotalResults = partialResult.total_results;
 
@@ -415,7 +428,11 @@ namespace ScreenSearch.ViewModels
             if (CurrentResultsPage + 1 <= TotalPages)     
             {
                 CurrentResultsPage++;
+                // Set for the whole request, so the trigger item appearing again while it waits
+                // starts no second fetch.
+                adding = true;
                 await CallApiAsync();
+                adding = false;
             }
 
             return CurrentResultsPage;

@@ -152,8 +152,10 @@ namespace ScreenSearch.ViewModels
             _apiPrimaryTranslations?.ForEach((pt =>
             {
                 // Matches on the two-letter prefix, e.g. "pt-BR" gives "pt"; a translation with no
-                // matching language leaves this null and the next line throws.
-                Language language = (_apiLanguages.Where(l => l.iso_639_1 == pt.Substring(0, 2)).FirstOrDefault());
+                // matching language, or no languages fetched, is left out.
+                Language language = (_apiLanguages?.Where(l => l.iso_639_1 == pt.Substring(0, 2)).FirstOrDefault());
+                if (language == null)
+                    return;
 
                 Languages.Add(new Models.TMDBLanguage()
                 {
@@ -167,7 +169,7 @@ namespace ScreenSearch.ViewModels
             if (string.IsNullOrEmpty(Settings.TMDBLanguage))
             {
                 if (CultureInfo.CurrentUICulture.Name.StartsWith("en-"))
-                    SelectedLanguage = Languages.Where(l => l.Language == CultureInfo.CurrentUICulture.Name).FirstOrDefault();
+                    SelectedLanguage = Languages.Where(l => l.Language == CultureInfo.CurrentUICulture.Name).FirstOrDefault() ?? Languages.Where(l => l.Language == "en-US").FirstOrDefault();
                 else
                     SelectedLanguage = Languages.Where(l => l.Language == "en-US").FirstOrDefault();
 
@@ -294,8 +296,8 @@ namespace ScreenSearch.ViewModels
                 await LanguageInit();
             }
 
-            // Throws if no language could be selected, for example when offline.
-            Settings.TMDBLanguage = SelectedLanguage.Language;
+            // Keeps the stored language if none could be selected, for example when offline.
+            Settings.TMDBLanguage = SelectedLanguage?.Language ?? Settings.TMDBLanguage;
 
             await App.TMDBService.UpdateSettings(Settings);
         }

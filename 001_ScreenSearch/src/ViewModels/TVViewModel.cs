@@ -321,7 +321,7 @@ namespace ScreenSearch.ViewModels
             pacSimilar = new PagedAPICaller<TVListResult>(this._tvId, this.Similar, App.TMDBService.GetTVSimilarAsync);
             pacReviews = new PagedAPICaller<ReviewResult>(this._tvId, this.Reviews, App.TMDBService.GetTVReviewsAsync);
 
-            MessagingCenter.Subscribe<Application, DisplayInfo>(Application.Current, Events.OrientationChanged, async (s, a) =>
+            MessagingCenter.Subscribe<Application, DisplayInfo>(this, Events.OrientationChanged, async (s, a) =>
             {
                 if (Device.Idiom == TargetIdiom.Phone)
                 {
@@ -384,6 +384,9 @@ namespace ScreenSearch.ViewModels
                                 }
                             }
                         }
+
+                        // Only a complete load is marked loaded, so a failed one can be retried.
+                        TVLoaded = true;
                     }
                     catch (Exception e)
                     {
@@ -399,7 +402,6 @@ namespace ScreenSearch.ViewModels
                     }
 
                     TVIsLoading = false;
-                    TVLoaded = true;
                 }
                 else
                 {
@@ -447,6 +449,8 @@ namespace ScreenSearch.ViewModels
                                 MessageTextColor = System.Drawing.Color.White
                             });
                         }
+
+                        CreditsLoaded = true;
                     }
                     catch (Exception e)
                     {
@@ -464,7 +468,6 @@ namespace ScreenSearch.ViewModels
                     UserDialogs.Instance.HideLoading();
 
                     CreditsIsLoading = false;
-                    CreditsLoaded = true;
                 }
                 else
                 {
