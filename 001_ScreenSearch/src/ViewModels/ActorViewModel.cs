@@ -434,22 +434,21 @@ namespace ScreenSearch.ViewModels
                                 RetVal = true;
                             }
                         }
+                        ActorLoaded = true;
                     }
                     catch (Exception ex)
                     {
                         App.TMDBService.IgnoreLanguage = false;
                         // Failures are only surfaced when connectivity has dropped. Either way the
-                        // actor is marked loaded below, so it is not retried automatically.
+                        // actor is not marked loaded, so a later call can retry.
                         if (Connectivity.NetworkAccess != NetworkAccess.Internet)
                         {
                             await CoreMethods.DisplayAlert("Connection", "Internet connection lost", "Ok");
                         }
                     }
 
-                    // These run after the try/catch, so a failed fetch still clears the spinner
-                    // and sets ActorLoaded.
+                    // This runs after the try/catch, so a failed fetch still clears the spinner.
                     ActorIsLoading = false;
-                    ActorLoaded = true;
                 }
                 else
                 {

@@ -390,6 +390,7 @@ namespace ScreenSearch.ViewModels
                     }
                     catch (Exception e)
                     {
+                        App.TMDBService.IgnoreLanguage = false;
                         if (Connectivity.NetworkAccess != NetworkAccess.Internet)
                         {
                             await CoreMethods.DisplayAlert("Connection", "Internet connection lost", "Ok");
