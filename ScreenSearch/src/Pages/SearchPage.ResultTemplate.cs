@@ -10,7 +10,7 @@ namespace ScreenSearch.Pages
     public partial class SearchPage : ContentPage
     {
         /// <summary>
-        /// The search-result row template; SearchPage.2 sets root and the XAML-style parent chain.
+        /// The search-result row template; SearchPage.Layout sets root and the XAML-style parent chain.
         /// </summary>
         private sealed partial class SearchResultTemplate
         {
