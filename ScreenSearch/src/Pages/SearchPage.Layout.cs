@@ -40,17 +40,17 @@ namespace ScreenSearch.Pages
             var stackLayout = new StackLayout { VerticalOptions = LayoutOptions.FillAndExpand };
             var grid = new Grid { VerticalOptions = LayoutOptions.FillAndExpand };
 
-            var cachedImage = new SvgCachedImage
+            var backgroundSkull = new SvgCachedImage
             {
                 Source = Svg("skull.svg"),
                 VerticalOptions = LayoutOptions.Center,
                 Aspect = Aspect.AspectFit,
                 InputTransparent = true
             };
-            cachedImage.SetBinding(VisualElement.WidthRequestProperty, "SkullWidth");
-            cachedImage.SetOnAppTheme<double>(VisualElement.OpacityProperty, 0.02, 0.08);
-            cachedImage.SetBinding(VisualElement.IsVisibleProperty, "BGSkullVisibile");
-            grid.Children.Add(cachedImage);
+            backgroundSkull.SetBinding(VisualElement.WidthRequestProperty, "SkullWidth");
+            backgroundSkull.SetOnAppTheme<double>(VisualElement.OpacityProperty, 0.02, 0.08);
+            backgroundSkull.SetBinding(VisualElement.IsVisibleProperty, "BGSkullVisibile");
+            grid.Children.Add(backgroundSkull);
 
             var maskLayout = new StackLayout
             {
@@ -88,15 +88,15 @@ namespace ScreenSearch.Pages
             searchBar.SetBinding(SearchBar.TextProperty, "Query");
             searchBar.SetBinding(SearchBar.PlaceholderProperty, "LabelText[SearchText]");
             searchBar.Effects.Add(new SearchBarEffect());
-            var eventToCommandBehavior = new EventToCommandBehavior { EventName = "Focused" };
-            eventToCommandBehavior.SetBinding(EventToCommandBehavior.CommandProperty, "ResetCommand");
-            searchBar.Behaviors.Add(eventToCommandBehavior);
-            var eventToCommandBehavior1 = new EventToCommandBehavior { EventName = "SearchButtonPressed" };
-            eventToCommandBehavior1.SetBinding(EventToCommandBehavior.CommandProperty, "SearchCommand");
-            searchBar.Behaviors.Add(eventToCommandBehavior1);
-            var eventToCommandBehavior2 = new EventToCommandBehavior { EventName = "TextChanged" };
-            eventToCommandBehavior2.SetBinding(EventToCommandBehavior.CommandProperty, "ResetWhenNullCommand");
-            searchBar.Behaviors.Add(eventToCommandBehavior2);
+            var focusedBehavior = new EventToCommandBehavior { EventName = "Focused" };
+            focusedBehavior.SetBinding(EventToCommandBehavior.CommandProperty, "ResetCommand");
+            searchBar.Behaviors.Add(focusedBehavior);
+            var searchButtonBehavior = new EventToCommandBehavior { EventName = "SearchButtonPressed" };
+            searchButtonBehavior.SetBinding(EventToCommandBehavior.CommandProperty, "SearchCommand");
+            searchBar.Behaviors.Add(searchButtonBehavior);
+            var textChangedBehavior = new EventToCommandBehavior { EventName = "TextChanged" };
+            textChangedBehavior.SetBinding(EventToCommandBehavior.CommandProperty, "ResetWhenNullCommand");
+            searchBar.Behaviors.Add(textChangedBehavior);
             pcv.Content = searchBar;
             searchLayout.Children.Add(pcv);
 
@@ -110,15 +110,15 @@ namespace ScreenSearch.Pages
             };
             resultIconsLayout.SetBinding(VisualElement.IsVisibleProperty, "HasResults");
 
-            var cachedImage1 = new SvgCachedImage { Source = Svg("filmsvg.svg"), WidthRequest = 30, Aspect = Aspect.AspectFit };
-            cachedImage1.SetBinding(Xamarin.CommunityToolkit.Effects.IconTintColorEffect.TintColorProperty, new Binding("IconColour", BindingMode.OneWay));
-            resultIconsLayout.Children.Add(cachedImage1);
-            var cachedImage2 = new SvgCachedImage { Source = Svg("tvsvg.svg"), WidthRequest = 30, Aspect = Aspect.AspectFit };
-            cachedImage2.SetBinding(Xamarin.CommunityToolkit.Effects.IconTintColorEffect.TintColorProperty, new Binding("IconColour", BindingMode.OneWay));
-            resultIconsLayout.Children.Add(cachedImage2);
-            var cachedImage3 = new SvgCachedImage { Source = Svg("personsvg.svg"), WidthRequest = 30, Aspect = Aspect.AspectFit };
-            cachedImage3.SetBinding(Xamarin.CommunityToolkit.Effects.IconTintColorEffect.TintColorProperty, new Binding("IconColour", BindingMode.OneWay));
-            resultIconsLayout.Children.Add(cachedImage3);
+            var filmIcon = new SvgCachedImage { Source = Svg("filmsvg.svg"), WidthRequest = 30, Aspect = Aspect.AspectFit };
+            filmIcon.SetBinding(Xamarin.CommunityToolkit.Effects.IconTintColorEffect.TintColorProperty, new Binding("IconColour", BindingMode.OneWay));
+            resultIconsLayout.Children.Add(filmIcon);
+            var tvIcon = new SvgCachedImage { Source = Svg("tvsvg.svg"), WidthRequest = 30, Aspect = Aspect.AspectFit };
+            tvIcon.SetBinding(Xamarin.CommunityToolkit.Effects.IconTintColorEffect.TintColorProperty, new Binding("IconColour", BindingMode.OneWay));
+            resultIconsLayout.Children.Add(tvIcon);
+            var personIcon = new SvgCachedImage { Source = Svg("personsvg.svg"), WidthRequest = 30, Aspect = Aspect.AspectFit };
+            personIcon.SetBinding(Xamarin.CommunityToolkit.Effects.IconTintColorEffect.TintColorProperty, new Binding("IconColour", BindingMode.OneWay));
+            resultIconsLayout.Children.Add(personIcon);
 
             var roundedLabel = new RoundedLabel { TextColor = Color.White, VerticalOptions = LayoutOptions.Start };
             roundedLabel.SetValue(RoundedLabel.RoundedRadiusProperty, 10d);
@@ -147,9 +147,9 @@ namespace ScreenSearch.Pages
             };
             flexLayout.SetBinding(BindableLayout.ItemsSourceProperty, "SearchHistoryList");
             var historyTemplateLoader = new SearchHistoryTemplate { root = this };
-            var dataTemplate = new DataTemplate(historyTemplateLoader.LoadDataTemplate);
-            historyTemplateLoader.parentValues = new object[] { dataTemplate, flexLayout, historyScrollView, frame, historyLayout, searchLayout, contentLayout, grid, stackLayout, this };
-            BindableLayout.SetItemTemplate(flexLayout, dataTemplate);
+            var historyTemplate = new DataTemplate(historyTemplateLoader.LoadDataTemplate);
+            historyTemplateLoader.parentValues = new object[] { historyTemplate, flexLayout, historyScrollView, frame, historyLayout, searchLayout, contentLayout, grid, stackLayout, this };
+            BindableLayout.SetItemTemplate(flexLayout, historyTemplate);
             historyScrollView.Content = flexLayout;
             frame.Content = historyScrollView;
             historyLayout.Children.Add(frame);
@@ -167,79 +167,79 @@ namespace ScreenSearch.Pages
             };
             listView.SetBinding(ListView.ItemsSourceProperty, "SearchResults");
             listView.SetBinding(VisualElement.IsVisibleProperty, "HasResults");
-            var eventToCommandBehavior3 = new EventToCommandBehavior { EventName = "ItemAppearing" };
-            eventToCommandBehavior3.SetBinding(EventToCommandBehavior.CommandProperty, "ItemAppearingCommand");
-            listView.Behaviors.Add(eventToCommandBehavior3);
+            var itemAppearingBehavior = new EventToCommandBehavior { EventName = "ItemAppearing" };
+            itemAppearingBehavior.SetBinding(EventToCommandBehavior.CommandProperty, "ItemAppearingCommand");
+            listView.Behaviors.Add(itemAppearingBehavior);
             var resultTemplateLoader = new SearchResultTemplate { root = this };
-            var dataTemplate1 = new DataTemplate(resultTemplateLoader.LoadDataTemplate);
-            resultTemplateLoader.parentValues = new object[] { dataTemplate1, listView, contentLayout, grid, stackLayout, this };
-            listView.ItemTemplate = dataTemplate1;
+            var resultTemplate = new DataTemplate(resultTemplateLoader.LoadDataTemplate);
+            resultTemplateLoader.parentValues = new object[] { resultTemplate, listView, contentLayout, grid, stackLayout, this };
+            listView.ItemTemplate = resultTemplate;
             contentLayout.Children.Add(listView);
 
             var noResultsScrollView = new ScrollView { VerticalOptions = LayoutOptions.FillAndExpand };
             noResultsScrollView.SetBinding(VisualElement.IsVisibleProperty, "NoResults");
             var noResultsLayout = new StackLayout();
-            var stackLayout4 = new StackLayout { VerticalOptions = LayoutOptions.CenterAndExpand };
+            var legendLayout = new StackLayout { VerticalOptions = LayoutOptions.CenterAndExpand };
 
-            var grid1 = new Grid { HorizontalOptions = LayoutOptions.Center };
-            grid1.ColumnDefinitions.Add(new ColumnDefinition { Width = GridLength.Auto });
-            grid1.ColumnDefinitions.Add(new ColumnDefinition { Width = GridLength.Auto });
-            grid1.RowDefinitions.Add(new RowDefinition { Height = GridLength.Auto });
-            grid1.RowDefinitions.Add(new RowDefinition { Height = GridLength.Auto });
-            grid1.RowDefinitions.Add(new RowDefinition { Height = GridLength.Auto });
-            grid1.RowDefinitions.Add(new RowDefinition { Height = GridLength.Auto });
+            var legendGrid = new Grid { HorizontalOptions = LayoutOptions.Center };
+            legendGrid.ColumnDefinitions.Add(new ColumnDefinition { Width = GridLength.Auto });
+            legendGrid.ColumnDefinitions.Add(new ColumnDefinition { Width = GridLength.Auto });
+            legendGrid.RowDefinitions.Add(new RowDefinition { Height = GridLength.Auto });
+            legendGrid.RowDefinitions.Add(new RowDefinition { Height = GridLength.Auto });
+            legendGrid.RowDefinitions.Add(new RowDefinition { Height = GridLength.Auto });
+            legendGrid.RowDefinitions.Add(new RowDefinition { Height = GridLength.Auto });
 
-            var cachedImage4 = new SvgCachedImage { Source = Svg("filmsvg.svg") };
-            cachedImage4.SetValue(Grid.RowProperty, 0);
-            cachedImage4.SetValue(Grid.ColumnProperty, 0);
-            cachedImage4.SetBinding(Xamarin.CommunityToolkit.Effects.IconTintColorEffect.TintColorProperty, new Binding("IconColour", BindingMode.OneWay));
-            grid1.Children.Add(cachedImage4);
-            var label = new Label { FontSize = ((double)new FontSizeConverter().ConvertFromInvariantString("Large")) };
-            label.SetValue(Grid.RowProperty, 0);
-            label.SetValue(Grid.ColumnProperty, 1);
-            label.SetBinding(Label.TextProperty, "LabelText[MoviesText]");
-            label.VerticalOptions = LayoutOptions.Center;
-            grid1.Children.Add(label);
+            var filmLegendIcon = new SvgCachedImage { Source = Svg("filmsvg.svg") };
+            filmLegendIcon.SetValue(Grid.RowProperty, 0);
+            filmLegendIcon.SetValue(Grid.ColumnProperty, 0);
+            filmLegendIcon.SetBinding(Xamarin.CommunityToolkit.Effects.IconTintColorEffect.TintColorProperty, new Binding("IconColour", BindingMode.OneWay));
+            legendGrid.Children.Add(filmLegendIcon);
+            var moviesLabel = new Label { FontSize = ((double)new FontSizeConverter().ConvertFromInvariantString("Large")) };
+            moviesLabel.SetValue(Grid.RowProperty, 0);
+            moviesLabel.SetValue(Grid.ColumnProperty, 1);
+            moviesLabel.SetBinding(Label.TextProperty, "LabelText[MoviesText]");
+            moviesLabel.VerticalOptions = LayoutOptions.Center;
+            legendGrid.Children.Add(moviesLabel);
 
-            var cachedImage5 = new SvgCachedImage { Source = Svg("tvsvg.svg") };
-            cachedImage5.SetValue(Grid.RowProperty, 1);
-            cachedImage5.SetValue(Grid.ColumnProperty, 0);
-            cachedImage5.SetBinding(Xamarin.CommunityToolkit.Effects.IconTintColorEffect.TintColorProperty, new Binding("IconColour", BindingMode.OneWay));
-            grid1.Children.Add(cachedImage5);
-            var label1 = new Label { FontSize = ((double)new FontSizeConverter().ConvertFromInvariantString("Large")) };
-            label1.SetValue(Grid.RowProperty, 1);
-            label1.SetValue(Grid.ColumnProperty, 1);
-            label1.SetBinding(Label.TextProperty, "LabelText[TVText]");
-            label1.VerticalOptions = LayoutOptions.Center;
-            grid1.Children.Add(label1);
+            var tvLegendIcon = new SvgCachedImage { Source = Svg("tvsvg.svg") };
+            tvLegendIcon.SetValue(Grid.RowProperty, 1);
+            tvLegendIcon.SetValue(Grid.ColumnProperty, 0);
+            tvLegendIcon.SetBinding(Xamarin.CommunityToolkit.Effects.IconTintColorEffect.TintColorProperty, new Binding("IconColour", BindingMode.OneWay));
+            legendGrid.Children.Add(tvLegendIcon);
+            var tvLabel = new Label { FontSize = ((double)new FontSizeConverter().ConvertFromInvariantString("Large")) };
+            tvLabel.SetValue(Grid.RowProperty, 1);
+            tvLabel.SetValue(Grid.ColumnProperty, 1);
+            tvLabel.SetBinding(Label.TextProperty, "LabelText[TVText]");
+            tvLabel.VerticalOptions = LayoutOptions.Center;
+            legendGrid.Children.Add(tvLabel);
 
-            var cachedImage6 = new SvgCachedImage { Source = Svg("personsvg.svg") };
-            cachedImage6.SetValue(Grid.RowProperty, 2);
-            cachedImage6.SetValue(Grid.ColumnProperty, 0);
-            cachedImage6.SetBinding(Xamarin.CommunityToolkit.Effects.IconTintColorEffect.TintColorProperty, new Binding("IconColour", BindingMode.OneWay));
-            grid1.Children.Add(cachedImage6);
-            var label2 = new Label { FontSize = ((double)new FontSizeConverter().ConvertFromInvariantString("Large")) };
-            label2.SetValue(Grid.RowProperty, 2);
-            label2.SetValue(Grid.ColumnProperty, 1);
-            label2.SetBinding(Label.TextProperty, "LabelText[PeopleText]");
-            label2.VerticalOptions = LayoutOptions.Center;
-            grid1.Children.Add(label2);
-            stackLayout4.Children.Add(grid1);
+            var personLegendIcon = new SvgCachedImage { Source = Svg("personsvg.svg") };
+            personLegendIcon.SetValue(Grid.RowProperty, 2);
+            personLegendIcon.SetValue(Grid.ColumnProperty, 0);
+            personLegendIcon.SetBinding(Xamarin.CommunityToolkit.Effects.IconTintColorEffect.TintColorProperty, new Binding("IconColour", BindingMode.OneWay));
+            legendGrid.Children.Add(personLegendIcon);
+            var peopleLabel = new Label { FontSize = ((double)new FontSizeConverter().ConvertFromInvariantString("Large")) };
+            peopleLabel.SetValue(Grid.RowProperty, 2);
+            peopleLabel.SetValue(Grid.ColumnProperty, 1);
+            peopleLabel.SetBinding(Label.TextProperty, "LabelText[PeopleText]");
+            peopleLabel.VerticalOptions = LayoutOptions.Center;
+            legendGrid.Children.Add(peopleLabel);
+            legendLayout.Children.Add(legendGrid);
 
             var activityIndicator = new ActivityIndicator { VerticalOptions = LayoutOptions.Start, HorizontalOptions = LayoutOptions.Center };
             activityIndicator.SetBinding(VisualElement.IsVisibleProperty, "IsSearching");
             activityIndicator.SetBinding(ActivityIndicator.IsRunningProperty, "IsSearching");
-            stackLayout4.Children.Add(activityIndicator);
-            noResultsLayout.Children.Add(stackLayout4);
+            legendLayout.Children.Add(activityIndicator);
+            noResultsLayout.Children.Add(legendLayout);
 
-            var stackLayout6 = new StackLayout
+            var logoLayout = new StackLayout
             {
                 VerticalOptions = LayoutOptions.EndAndExpand,
                 Orientation = StackOrientation.Horizontal,
                 HorizontalOptions = LayoutOptions.Center,
                 Margin = new Thickness(0, 0, 0, 20)
             };
-            var cachedImage7 = new SvgCachedImage
+            var logoImage = new SvgCachedImage
             {
                 Source = Svg("screensearchoutline.svg"),
                 WidthRequest = 125,
@@ -247,9 +247,9 @@ namespace ScreenSearch.Pages
                 VerticalOptions = LayoutOptions.CenterAndExpand,
                 Aspect = Aspect.Fill
             };
-            cachedImage7.SetBinding(Xamarin.CommunityToolkit.Effects.IconTintColorEffect.TintColorProperty, new Binding("IconColour", BindingMode.OneWay));
-            stackLayout6.Children.Add(cachedImage7);
-            var cachedImage8 = new SvgCachedImage
+            logoImage.SetBinding(Xamarin.CommunityToolkit.Effects.IconTintColorEffect.TintColorProperty, new Binding("IconColour", BindingMode.OneWay));
+            logoLayout.Children.Add(logoImage);
+            var logoSkull = new SvgCachedImage
             {
                 Source = Svg("skull.svg"),
                 WidthRequest = 50,
@@ -257,8 +257,8 @@ namespace ScreenSearch.Pages
                 VerticalOptions = LayoutOptions.CenterAndExpand,
                 Aspect = Aspect.AspectFit
             };
-            stackLayout6.Children.Add(cachedImage8);
-            noResultsLayout.Children.Add(stackLayout6);
+            logoLayout.Children.Add(logoSkull);
+            noResultsLayout.Children.Add(logoLayout);
             noResultsScrollView.Content = noResultsLayout;
             contentLayout.Children.Add(noResultsScrollView);
 
