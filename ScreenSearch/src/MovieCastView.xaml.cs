@@ -26,18 +26,14 @@ namespace ScreenSearch
 
 		void CachedImage_Success(object sender, CachedImageEvents.SuccessEventArgs e)
 		{
-			var imageInformation = e.ImageInformation;
-			var result = e.LoadingResult;
 		}
 
 		void CachedImage_Finish(object sender, CachedImageEvents.FinishEventArgs e)
 		{
-			var task = e.ScheduledWork;
 		}
 
 		void CachedImage_Error(object sender, CachedImageEvents.ErrorEventArgs e)
 		{
-			Exception exception = e.Exception;
 		}
 	}
 }

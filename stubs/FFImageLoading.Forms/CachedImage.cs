@@ -45,31 +45,20 @@ namespace FFImageLoading.Forms
         }
 
         public List<ITransformation> Transformations { get; set; } = new List<ITransformation>();
-
-        public event EventHandler<CachedImageEvents.SuccessEventArgs> Success;
-
-        public event EventHandler<CachedImageEvents.FinishEventArgs> Finish;
-
-        public event EventHandler<CachedImageEvents.ErrorEventArgs> Error;
     }
 
     public static class CachedImageEvents
     {
         public class SuccessEventArgs : EventArgs
         {
-            public object ImageInformation { get; set; }
-
-            public object LoadingResult { get; set; }
         }
 
         public class FinishEventArgs : EventArgs
         {
-            public object ScheduledWork { get; set; }
         }
 
         public class ErrorEventArgs : EventArgs
         {
-            public Exception Exception { get; set; }
         }
     }
 

@@ -32,7 +32,7 @@ namespace ScreenSearch.Pages
 
                 var cell = new ViewCell();
                 // Keeps iOS from painting its own cell background behind the rounded frame.
-                cell.SetValue(global::Xamarin.Forms.PlatformConfiguration.iOSSpecific.Cell.DefaultBackgroundColorProperty, Color.Transparent);
+                cell.SetValue(Xamarin.Forms.PlatformConfiguration.iOSSpecific.Cell.DefaultBackgroundColorProperty, Color.Transparent);
 
                 var frame = new Frame
                 {
@@ -59,7 +59,7 @@ namespace ScreenSearch.Pages
                     HorizontalOptions = LayoutOptions.FillAndExpand,
                 };
 
-                var posterFrame = new global::Xamarin.Forms.PancakeView.PancakeView
+                var posterFrame = new Xamarin.Forms.PancakeView.PancakeView
                 {
                     // Transparent so that only the black border and the image corners show around
                     // the poster.
@@ -69,7 +69,7 @@ namespace ScreenSearch.Pages
                     CornerRadius = new CornerRadius(10, 0, 0, 10),
                     VerticalOptions = LayoutOptions.Center,
                 };
-                posterFrame.SetValue(global::Xamarin.Forms.PancakeView.PancakeView.BorderProperty, new global::Xamarin.Forms.PancakeView.Border
+                posterFrame.SetValue(Xamarin.Forms.PancakeView.PancakeView.BorderProperty, new Xamarin.Forms.PancakeView.Border
                 {
                     Color = Color.Black,
                     Thickness = 1,
@@ -211,7 +211,7 @@ namespace ScreenSearch.Pages
                 {
                     if (value is BindableObject bindable)
                     {
-                        var found = global::Xamarin.Forms.Internals.NameScope.GetNameScope(bindable)?.FindByName(name);
+                        var found = Xamarin.Forms.Internals.NameScope.GetNameScope(bindable)?.FindByName(name);
                         if (found != null)
                             return found;
                     }

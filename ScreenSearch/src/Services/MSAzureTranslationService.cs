@@ -62,7 +62,7 @@ namespace ScreenSearch.Services
 
                 if (response.IsSuccessStatusCode)
                 {
-                    JToken jo = ((JToken)(JArray)JsonConvert.DeserializeObject(await response.Content.ReadAsStringAsync())).Children()["translations"].First();
+                    JToken jo = ((JArray)JsonConvert.DeserializeObject(await response.Content.ReadAsStringAsync())).Children()["translations"].First();
 
                     if (jo != null)
                     {

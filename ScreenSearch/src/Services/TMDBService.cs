@@ -314,7 +314,7 @@ namespace ScreenSearch.Services
             _labelTextStore = labelTextStore;
             InitLabelTexts();
             MainThread.InvokeOnMainThreadAsync(async () => await GetConfig());
-            Task.Run(async () => await GetSettings()); ;
+            Task.Run(async () => await GetSettings());
 
             var handler = new RetryHandler
             {

@@ -219,7 +219,7 @@ namespace ScreenSearch.ViewModels
         {
             if (Xamarin.Forms.Device.Idiom == TargetIdiom.Tablet)
             {
-                ObservableCollection<View> testViews =
+                CarouselItemsSource =
                     new ObservableCollection<View> {
                             new TVDetailsViewTablet
                                 {
@@ -238,7 +238,6 @@ namespace ScreenSearch.ViewModels
                                     Padding = new Thickness( 50, 5, 50, 30)
                                 }
                     };
-                CarouselItemsSource = testViews;
             }
             else
             {
